@@ -1,0 +1,125 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace CustomControls
+{
+    class TCustomTabControl:System.Windows.Forms.TabControl
+    {
+        private event System.EventHandler h;
+        public event System.EventHandler LongHintChanged
+        {
+            add { h = (System.EventHandler)System.Delegate.Combine(h, value);}
+            remove
+            {
+                h = (System.EventHandler)System.Delegate.Remove(h, value);
+            }
+        }
+        
+        //ドラッグ＆ドロップによるタブの移動に対応するために
+        private object FDDTab;
+        private System.Windows.Forms.Timer Timer1;
+        private System.Drawing.Point FOldPoint;
+
+        /// <summary>
+        /// Fires after a drag hovers over a tab, switching to the tab under the last recorded
+        /// point. The timer is one-shot and is stopped after each tick.
+        /// </summary>
+        private void Timer1_Tick(object sender, System.EventArgs e)
+        {
+            TabPage Page = this.TabFromPoint(this.FOldPoint);
+            if (Page != null)
+            {
+                this.SelectedTab = Page;
+            }
+            Timer1.Stop();
+        }
+
+        /// <summary>
+        /// Stopping the timer here and on drop keeps a pending tab switch from firing after the
+        /// drag has ended.
+        /// </summary>
+        protected override void OnDragLeave(System.EventArgs e)
+        {
+            base.OnDragLeave(e);
+            Timer1.Stop();
+        }
+
+        protected override void OnDragDrop(DragEventArgs drgevent)
+        {
+            base.OnDragDrop(drgevent);
+            Timer1.Stop();
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            // Clears the tab being dragged so a later mouse move cannot resume a finished drag.
+            base.OnMouseUp(e);
+            FDDTab = null;
+        }
+
+        /// <summary>
+        /// Returns the position of the page among this control's tabs, or -1 when it is not one of
+        /// them.
+        /// </summary>
+        public int IndexOfTab(TabPage page)
+        {
+            for (int I = 0; I < this.TabCount; I++)
+            {
+                if (TabPages[I] == page)
+                {
+                    return I;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// Returns the first tab whose header rectangle holds the point, in client coordinates, or
+        /// null when none does.
+        /// </summary>
+        public TabPage TabFromPoint(System.Drawing.Point p)
+        {
+            for (int I = 0; I < this.TabCount; I++)
+            {
+                if (this.GetTabRect(I).Contains(p))
+                {
+                    return TabPages[I];
+                }
+            }
+            return null;
+        }
+
+        //ツールヒントを長くするために
+        private string FLongHint;
+        public string LongHint
+        {
+            get{return FLongHint;}
+        }  
+        
+        //ドラッグ＆ロップを途中でキャンセルしたときに移動が起こらないように
+        private bool FDragCancel;
+
+        /// <summary>
+        /// Bit 2 of KeyState is the right mouse button. Pressing it during a drag marks the drag as
+        /// cancelled; once it is released the drag is cancelled so no tab move happens, and the
+        /// mark is cleared.
+        /// </summary>
+        protected override void OnQueryContinueDrag(QueryContinueDragEventArgs qcdevent)
+        {
+            base.OnQueryContinueDrag(qcdevent);
+            if (FDragCancel && ((int) (qcdevent.KeyState & 2)) == 0)
+            {
+                qcdevent.Action = DragAction.Cancel;
+                FDragCancel = false;
+            }
+            else
+            {
+                if (((int) (qcdevent.KeyState & 2)) == 2)
+                {
+                    FDragCancel = true;
+                }
+            }
+        }  
+    }
+}

@@ -1,0 +1,565 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.IO;
+using System.Resources;
+using System.Security;
+using System.Windows.Forms;
+using System.ComponentModel.Design;
+using System.ComponentModel.Design.Serialization;
+using DelphiClasses;
+
+namespace MainForm
+{
+	internal partial class TPrinelorTabForm : Form
+	{
+		public string[] FGrepStrings;
+		public string[] FGrepDirs;
+		public string[] FGrepFilters;
+		public bool FGrepMatchCase;
+		public bool FGrepRegEx;
+		public bool FGrepSubDir;
+		private EncodingOperation.EncodingOpenSave OpenDlg;
+		private EncodingOperation.EncodingOpenSave OpenMacroDlg;
+		private System.Collections.ArrayList FClipArray;
+		public bool FCanPaste;
+		private MainForm.TMainPanel Panel1;
+
+		private System.Windows.Forms.MenuItem MenuReload;
+		private System.Windows.Forms.MenuItem MenuParent;
+		private System.Windows.Forms.MenuItem MenuSave;
+		private System.Windows.Forms.MenuItem MenuSaveAs;
+		private System.Windows.Forms.MenuItem MenuUndo;
+		private System.Windows.Forms.MenuItem MenuRedo;
+		private System.Windows.Forms.MenuItem MenuCut;
+		private System.Windows.Forms.MenuItem MenuCopy;
+		private System.Windows.Forms.MenuItem MenuPaste;
+		private System.Windows.Forms.MenuItem MenuDelete;
+		private System.Windows.Forms.MenuItem MenuSelAll;
+		private System.Windows.Forms.MenuItem MenuFind;
+		private System.Windows.Forms.MenuItem MenuFindPrev;
+		private System.Windows.Forms.MenuItem MenuFindNext;
+		private System.Windows.Forms.MenuItem MenuReplace;
+		private System.Windows.Forms.MenuItem MenuLineEnd;
+		private System.Windows.Forms.MenuItem MenuGoLine;
+		private System.Windows.Forms.MenuItem MenuImeRegWord;
+		private System.Windows.Forms.MenuItem MenuClipHist;
+		private System.Windows.Forms.MenuItem MenuWrapToReturn;
+		private System.Windows.Forms.MenuItem MenuAlphabet;
+		private System.Windows.Forms.MenuItem MenuKana;
+		private System.Windows.Forms.MenuItem MenuCompile;
+		private System.Windows.Forms.MenuItem MenuScriptRunThis;
+		private System.Windows.Forms.MenuItem MenuBoxMode;
+		private System.Windows.Forms.MenuItem MenuPasteBox;
+		private System.Windows.Forms.ToolBarButton toolBarReload;
+		private System.Windows.Forms.ToolBarButton toolBarParent;
+		private System.Windows.Forms.ToolBarButton toolBarSave;
+		private System.Windows.Forms.ToolBarButton toolBarUndo;
+		private System.Windows.Forms.ToolBarButton toolBarRedo;
+		private System.Windows.Forms.ToolBarButton toolBarCut;
+		private System.Windows.Forms.ToolBarButton toolBarCopy;
+		private System.Windows.Forms.ToolBarButton toolBarPaste;
+		private System.Windows.Forms.ToolBarButton toolBarFind;
+		private System.Windows.Forms.ToolBarButton toolBarFindPrev;
+		private System.Windows.Forms.ToolBarButton toolBarFindNext;
+		private System.Windows.Forms.ToolBarButton toolBarReplace;
+		private System.Windows.Forms.MenuItem menuPrintPreview;
+		private System.Windows.Forms.MenuItem menuPrint;
+		private System.Windows.Forms.MenuItem menuModeParent;
+		private System.Windows.Forms.MenuItem menuClearHighlight;
+
+
+
+
+		/// <summary>
+		/// This is called with false when the active tab is not an editor. Paste and the other
+		/// clipboard commands have their own setters below.
+		/// </summary>
+		public void ActionWindowIsEditor(bool Value)
+		{
+			//ファイルメニュー
+			MenuSave.Enabled = Value;
+			toolBarSave.Enabled = Value;
+			MenuSaveAs.Enabled = Value;
+			MenuReload.Enabled = Value;
+			toolBarReload.Enabled = Value;
+			MenuParent.Enabled = Value;
+			toolBarParent.Enabled = Value;
+			MenuLineEnd.Enabled = Value;
+
+			//検索メニュー
+			MenuFind.Enabled = Value;
+			toolBarFind.Enabled = Value;
+			MenuFindPrev.Enabled = Value;
+			toolBarFindPrev.Enabled = Value;
+			MenuFindNext.Enabled = Value;
+			toolBarFindNext.Enabled = Value;
+			MenuReplace.Enabled = Value;
+			toolBarReplace.Enabled = Value;
+
+			//編集メニュー
+			MenuGoLine.Enabled = Value;
+
+			//ツールメニュー
+			MenuClipHist.Enabled = Value;
+			MenuWrapToReturn.Enabled = Value;
+			MenuAlphabet.Enabled = Value;
+			MenuKana.Enabled = Value;
+			MenuCompile.Enabled = Value;
+			MenuScriptRunThis.Enabled = Value;
+			MenuBoxMode.Enabled = Value;
+
+			//印刷系メニュー
+			menuPrint.Enabled = Value;
+			menuPrintPreview.Enabled = Value;
+
+			//モードメニュー
+			menuModeParent.Enabled = Value;
+		}
+
+		public void ActionUndoEnabled(bool Value)
+		{
+			MenuUndo.Enabled = Value;
+			toolBarUndo.Enabled = Value;
+		}
+
+		public void ActionRedoEnabled(bool Value)
+		{
+			MenuRedo.Enabled = Value;
+			toolBarRedo.Enabled = Value;
+
+		}
+		public void ActionCutEnabled(bool Value)
+		{
+			MenuCut.Enabled = Value;
+			toolBarCut.Enabled = Value;
+		}
+
+		public void ActionCopyEnabled(bool Value)
+		{
+			MenuCopy.Enabled = Value;
+			toolBarCopy.Enabled = Value;
+		}
+
+		/// <summary>
+		/// Box paste follows the normal paste state.
+		/// </summary>
+		public void ActionPasteEnabled(bool Value)
+		{
+			MenuPaste.Enabled = Value;
+			toolBarPaste.Enabled = Value;
+			MenuPasteBox.Enabled = Value;
+		}
+
+		public void ActionDeleteEnabled(bool Value)
+		{
+			MenuDelete.Enabled = Value;
+		}
+
+		public void ActionSelAllEnabled(bool Value)
+		{
+			MenuSelAll.Enabled = Value;
+		}
+
+		public void ActionImeRegWordEnable(bool Value)
+		{
+			MenuImeRegWord.Enabled = Value;
+		}
+
+		public void ActionBoxModeChecked(bool Value)
+		{
+			MenuBoxMode.Checked = Value;
+		}
+
+		public void ActionClearHighlightEnable(bool Value)
+		{
+			menuClearHighlight.Enabled = Value;
+		}
+
+		public void ActionFind(NotePad.TNotePad Editor)
+		{
+			if (FindDlgExecute() == DialogResult.OK)
+			{
+				NotePad.TNotePadSearch.Search(Editor);
+				Editor.Update();
+			}
+		}
+
+		public void ActionFindPrev(NotePad.TNotePad Editor)
+		{
+			// Find Prev and Find Next only set the direction and repeat the last search. With no
+			// search string yet, they open the find dialog instead.
+			NotePad.TNotePadSearch.soDown = false;
+			if (NotePad.TNotePadSearch.FindString.Length > 0)
+			{
+				NotePad.TNotePadSearch.Search(Editor);
+				Editor.Update();
+			}
+			else
+			{
+				ActionFind(Editor);
+			}
+		}
+
+		public void ActionFindNext(NotePad.TNotePad Editor)
+		{
+			NotePad.TNotePadSearch.soDown = true;
+			if (NotePad.TNotePadSearch.FindString.Length > 0)
+			{
+				NotePad.TNotePadSearch.Search(Editor);
+				Editor.Update();
+			}
+			else
+			{
+				ActionFind(Editor);
+			}
+		}
+
+		public void ActionReplace(NotePad.TNotePad Editor)
+		{
+			// OK replaces a single match and Yes replaces all. Any other result leaves the text
+			// unchanged.
+			switch (ReplaceDlgExecute())
+			{
+				case DialogResult.OK:
+					NotePad.TNotePadSearch.Replace(Editor, false, "ぎょえ");
+					break;
+				case DialogResult.Yes:
+					NotePad.TNotePadSearch.Replace(Editor, true, "ぎょえ");
+					break;
+				default:
+					break;
+			}
+		}
+
+		public NotePad.TNotePad GetActiveEditor()
+		{
+			TEditorTab tab;
+			tab = Panel1.PageControl.SelectedTab as TEditorTab;
+			// When no editor tab is selected, an empty one is created. Callers therefore always
+			// get an editor, never null.
+			if (tab == null)
+			{
+				tab = Panel1.PageControl.CreateChild("", EncodingOperation.TFileCode.fcNONE);
+			}
+			return tab.Editor;
+		}
+
+		public TabPage GetSelectedTab()
+		{
+			return Panel1.PageControl.SelectedTab;
+		}
+
+		public void GrepWriteINI()
+		{
+			int Count;
+			string ININame = Path.ChangeExtension(Application.ExecutablePath, ".ini");
+
+			TMemIniFile INI = new TMemIniFile(ININame);
+			try
+			{
+				// Exactly ten slots, 0 through 9, are written for each list. The arrays must hold
+				// at least ten entries, or indexing throws.
+				for (Count = 0; Count <= 9; Count++)
+				{
+					// The entries are stored through the UTF-7 writer, and the reader below must
+					// use the matching UTF-7 call.
+					INI.WriteStringUTF7("GREP", "FIND" + Count.ToString(), FGrepStrings[Count]);
+				}
+
+				for (Count = 0; Count <= 9; Count++)
+				{
+					INI.WriteStringUTF7("GREP", "DIR" + Count.ToString(), FGrepDirs[Count]);
+				}
+
+
+				for (Count = 0; Count <= 9; Count++)
+				{
+					INI.WriteStringUTF7("GREP", "FILTER" + Count.ToString(), FGrepFilters[Count]);
+				}
+
+				INI.WriteBool("GREP", "CASE", FGrepMatchCase);
+				INI.WriteBool("GREP", "REGEX", FGrepRegEx);
+				INI.WriteBool("GREP", "SUBDIR", FGrepSubDir);
+
+				// Nothing reaches disk until this call. If a write above throws, the file is left
+				// untouched.
+				INI.UpdateFile();
+			}
+			finally
+			{
+				INI.Dispose();
+			}
+		}
+
+		public void GrepReadINI()
+		{
+			int Count;
+			string ININame = Path.ChangeExtension(Application.ExecutablePath, ".ini");
+			TMemIniFile INI = new TMemIniFile(ININame);
+
+			try
+			{
+				// Missing keys read as empty strings and false. This overwrites any values held in
+				// memory.
+				for (Count = 0; Count <= 9; Count++)
+				{
+					FGrepStrings[Count] = INI.ReadStringUTF7("GREP", "FIND" + Count.ToString(), "");
+					FGrepDirs[Count] = INI.ReadStringUTF7("GREP", "DIR" + Count.ToString(), "");
+					FGrepFilters[Count] = INI.ReadStringUTF7("GREP", "FILTER" + Count.ToString(), "");
+				}
+
+				FGrepMatchCase = INI.ReadBool("GREP", "CASE", false);
+				FGrepRegEx = INI.ReadBool("GREP", "REGEX", false);
+				FGrepSubDir = INI.ReadBool("GREP", "SUBDIR", false);
+
+			}
+			finally
+			{
+				INI.Dispose();
+			}
+		}
+
+		public void ClipChange()
+		{
+			IDataObject DataO;
+			try
+			{
+				// Any clipboard failure falls to the empty catch below. FCanPaste and the paste
+				// commands then keep their previous state, and the history stays unchanged.
+				DataO = Clipboard.GetDataObject();
+
+				// Only string data counts as pasteable. Other formats disable paste and are not
+				// added to the history.
+				FCanPaste = DataO.GetDataPresent(typeof(string));
+				ActionPasteEnabled((Panel1.PageControl.SelectedTab is TEditorTab) && FCanPaste);
+
+				if (!FCanPaste)
+				{
+					return;
+				}
+
+				// Newest clipboard text goes to index 0, so the history runs newest first. Entries
+				// beyond the 16th are dropped from the end, so at most 16 are kept.
+				FClipArray.Insert(0, DataO.GetData(typeof(string)));
+				while (FClipArray.Count > 16)
+				{
+					FClipArray.RemoveAt(16);
+				}
+			}
+			catch
+			{
+			}
+		}
+
+		public void ActionNew()
+		{
+			Panel1.PageControl.CreateChild("", EncodingOperation.TFileCode.fcNONE);
+		}
+
+		private void HighlightEnabledChanged(Object sender, EventArgs e)
+		{
+			ActionClearHighlightEnable(NotePad.TNotePadSearch.HighlightEnabled);
+		}
+
+		private void AppIdle(Object sender, EventArgs e)
+		{
+			// Files queued by drag-and-drop or from elsewhere are opened here, one per pass. The
+			// finally block removes the head even when opening throws, so a bad path cannot stall
+			// the loop. The exception still leaves this handler, and the rest of the queue waits
+			// for the next idle.
+			while (Prinelor.FAcceptedList.Count > 0)
+			{
+				try
+				{
+					AcceptFile(Prinelor.FAcceptedList[0], EncodingOperation.TFileCode.fcNONE);
+					Win32API.SetForegroundWindow(Handle);
+				}
+				finally
+				{
+					Prinelor.FAcceptedList.RemoveAt(0);
+				}
+			}
+		}
+
+		#region TPrinelorTabForm メッセージ ハンドラ
+		public void TPrinelorTabForm_DragDrop(Object sender, DragEventArgs e)
+		{
+			if (e.Data.GetDataPresent(DataFormats.FileDrop, false))
+			{
+				string[] S = e.Data.GetData(DataFormats.FileDrop, false) as string[];
+				int Count;
+				for (Count = 0; Count < S.Length; Count++)
+				{
+					// Dropped files are only queued here, not opened. AppIdle opens them later,
+					// once the drop has finished.
+					Prinelor.FAcceptedList.Add(S[Count]);
+				}
+			}
+			else if (e.Data.GetDataPresent(typeof(string)))
+			{
+				// Dropped plain text always opens in a new untitled tab. It never goes into the
+				// current editor.
+				Panel1.PageControl.CreateChild("", EncodingOperation.TFileCode.fcNONE).DocLoadString(e.Data.GetData(typeof(string)) as string);
+			}
+		}
+
+		private void TPrinelorTabForm_SizeChanged(Object sender, EventArgs e)
+		{
+			SetMainRect();
+		}
+
+		private void TPrinelorTabForm_LocationChanged(Object sender, EventArgs e)
+		{
+			SetMainRect();
+		}
+
+		private void TPrinelorTabForm_DragEnter(Object sender, DragEventArgs e)
+		{
+			// These checks run in order and each one overwrites the previous result. Copy wins
+			// over Move, and Move wins over Link, whenever the source allows more than one.
+			if ((e.AllowedEffect & DragDropEffects.Link) == DragDropEffects.Link)
+			{
+				e.Effect = DragDropEffects.Link;
+			}
+			if (((e.AllowedEffect & DragDropEffects.Move)) == DragDropEffects.Move)
+			{
+				e.Effect = DragDropEffects.Move;
+			}
+			if (((e.AllowedEffect & DragDropEffects.Copy) == DragDropEffects.Copy))
+			{
+				e.Effect = DragDropEffects.Copy;
+			}
+		}
+
+		private void TPrinelorTabForm_Closing(Object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			// Closing is cancelled unless every tab agrees to close. The window rectangle is saved
+			// only when the form really closes.
+			e.Cancel = !Panel1.PageControl.AllClosed();
+			if (!e.Cancel)
+			{
+				RectWriteINI();
+			}
+		}
+
+		private void SystemEventsSessionEnding(Object sender, Microsoft.Win32.SessionEndingEventArgs e)
+		{
+			// A logoff or shutdown is blocked the same way when a tab refuses to close.
+			e.Cancel = !Panel1.PageControl.AllClosed();
+		}
+
+		private void TPrinelorTabForm_Load(Object sender, EventArgs e)
+		{
+			RectReadINI();
+
+			OpenDlg = new EncodingOperation.EncodingOpenSave();
+			OpenMacroDlg = new EncodingOperation.EncodingOpenSave();
+			OpenMacroDlg.Filter = "スクリプトファイル\0*.js\0すべてのファイル\0*.*\0\0";
+
+			ProcCommandLine();
+
+			// This collection runs once, after the command-line files are opened.
+			GC.Collect();
+			Prinelor.FInvisible.RegClipViewer();
+
+			// These handlers are attached only after the first documents are open. Files queued
+			// before that point wait for the first idle event.
+			Microsoft.Win32.SystemEvents.SessionEnding += new Microsoft.Win32.SessionEndingEventHandler(SystemEventsSessionEnding);
+			Application.Idle += new EventHandler(AppIdle);
+		}
+
+		void MenuNew_Click(Object sender, EventArgs e)
+		{
+			ActionNew();
+		}
+
+		void MenuOpen_Click(Object sender, EventArgs e)
+		{
+			string PathName = GetOpenDlgFileName();
+			// An empty name leaves the dialog's last path unchanged.
+			if (PathName.Length > 0)
+			{
+				OpenDlg.PathName = PathName;
+			}
+
+			if (OpenDlg.OpenExecute(Handle))
+			{
+				AcceptFile(OpenDlg.PathName, OpenDlg.CodePage);
+			}
+		}
+
+		void MenuClose_Click(Object sender, EventArgs e)
+		{
+			if (Panel1.PageControl.TabCount > 0)
+			{
+				Panel1.PageControl.Closed(Panel1.PageControl.SelectedTab);
+				// Closing the last tab opens a fresh empty one, so at least one tab stays open.
+				// The same happens in Close All.
+				if (Panel1.PageControl.TabCount == 0)
+				{
+					ActionNew();
+				}
+			}
+		}
+
+		void MenuCloseAll_Click(Object sender, EventArgs e)
+		{
+			if (Panel1.PageControl.TabCount > 0)
+			{
+				// Tabs that refuse to close stay open. A new tab is added only when all of them
+				// closed.
+				Panel1.PageControl.AllClosed();
+				if (Panel1.PageControl.TabCount == 0)
+				{
+					ActionNew();
+				}
+			}
+		}
+
+		void MenuExit_Click(Object sender, EventArgs e)
+		{
+			Close();
+		}
+
+		void MenuReload_Click(Object sender, EventArgs e)
+		{
+			TEditorTab tab = Panel1.PageControl.SelectedTab as TEditorTab;
+			if (tab != null)
+			{
+				tab.DocReload(EncodingOperation.TFileCode.fcNONE);
+			}
+		}
+
+		void MenuParent_Click(Object sender, EventArgs e)
+		{
+			TEditorTab tab = Panel1.PageControl.SelectedTab as TEditorTab;
+			if (tab != null)
+			{
+				tab.OpenDocFolder();
+			}
+		}
+
+		void MenuSave_Click(Object sender, EventArgs e)
+		{
+			TEditorTab tab = Panel1.PageControl.SelectedTab as TEditorTab;
+			if (tab != null)
+			{
+				tab.TabSaved();
+			}
+			// A full collection runs after each save, even when no editor tab was selected.
+			GC.Collect();
+		}
+
+		void MenuSaveAs_Click(Object sender, EventArgs e)
+		{
+			TEditorTab tab = Panel1.PageControl.SelectedTab as TEditorTab;
+			if (tab != null)
+			{
+				tab.TabSavedAs();
+			}
+			GC.Collect();
+		}
+		#endregion
+	}
+}

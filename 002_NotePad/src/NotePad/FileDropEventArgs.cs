@@ -1,0 +1,17 @@
+using System;
+using System.Windows.Forms;
+
+namespace NotePad
+{
+	/// <summary>
+	/// Files holds the paths of the dropped files.
+	/// </summary>
+	public class FileDropEventArgs : System.EventArgs
+	{
+		public FileDropEventArgs()
+		{
+		}
+
+		public string[] Files;
+	}
+}
