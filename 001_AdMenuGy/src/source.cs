@@ -92,7 +92,7 @@ namespace AdMenuGy
             if (idcmd == 0) {
                 switch (uflags) {
                     case GCS_HELPTEXTW:
-                        commandstring = new StringBuilder("ぎょえで開く");
+                        commandstring.Clear().Append("ぎょえで開く");
                         break;
                 }
                 return 0;
