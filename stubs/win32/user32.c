@@ -3,6 +3,9 @@
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
+#include <pthread.h>
+#include <X11/Xlib.h>
+#include <X11/extensions/Xfixes.h>
 
 #define MF_BYPOSITION 0x400
 
@@ -82,4 +85,317 @@ int32_t GetMenuString(int32_t hMenu, uint32_t uIDItem, char *lpString, int32_t n
 	memcpy(lpString, m->texts[i], len);
 	lpString[len] = 0;
 	return len;
+}
+
+/* ---- X display of this process (the windows of Windows Forms under Mono are X windows) ---- */
+
+static Display *display(void)
+{
+	static Display *dpy;
+	if (dpy == NULL)
+		dpy = XOpenDisplay(NULL);
+	return dpy;
+}
+
+/* Posts msg to a Windows Forms window the way Mono's X11 driver reads posted messages. */
+static void post_message(Display *dpy, uint64_t hwnd, uint32_t msg, int64_t wParam, int64_t lParam)
+{
+	XEvent ev;
+	memset(&ev, 0, sizeof ev);
+	ev.xclient.type = ClientMessage;
+	ev.xclient.display = dpy;
+	ev.xclient.window = (Window)hwnd;
+	ev.xclient.message_type = XInternAtom(dpy, "_SWF_PostMessageAtom", False);
+	ev.xclient.format = 32;
+	ev.xclient.data.l[0] = (long)hwnd;
+	ev.xclient.data.l[1] = msg;
+	ev.xclient.data.l[2] = (long)wParam;
+	ev.xclient.data.l[3] = (long)lParam;
+	XSendEvent(dpy, (Window)hwnd, False, NoEventMask, &ev);
+	XFlush(dpy);
+}
+
+uint32_t RegisterWindowMessage(const char *lpString)
+{
+	static char *names[1024];
+	static uint32_t count;
+	for (uint32_t i = 0; i < count; i++)
+		if (strcmp(names[i], lpString) == 0)
+			return 0xC000 + i;
+	if (count >= 1024)
+		return 0;
+	names[count] = strdup(lpString);
+	return 0xC000 + count++;
+}
+
+/* No window of another process can be reached here: every start is a first copy. */
+uint64_t FindWindow(uint64_t lpClassName, const char *lpWindowName)
+{
+	(void)lpClassName; (void)lpWindowName;
+	return 0;
+}
+
+int32_t SetForegroundWindow(uint64_t hWnd)
+{
+	Display *dpy = display();
+	if (dpy) {
+		XRaiseWindow(dpy, (Window)hWnd);
+		XFlush(dpy);
+	}
+	return 1;
+}
+
+int32_t GetClientRect(uint64_t hWnd, int32_t *lpRect)
+{
+	Display *dpy = display();
+	Window root;
+	int x, y;
+	unsigned int w, h, border, depth;
+	if (dpy == NULL || !XGetGeometry(dpy, (Window)hWnd, &root, &x, &y, &w, &h, &border, &depth))
+		return 0;
+	lpRect[0] = 0; lpRect[1] = 0; lpRect[2] = (int32_t)w; lpRect[3] = (int32_t)h;
+	return 1;
+}
+
+int32_t MessageBeep(uint32_t uType)
+{
+	(void)uType;
+	Display *dpy = display();
+	if (dpy) {
+		XBell(dpy, 0);
+		XFlush(dpy);
+	}
+	return 1;
+}
+
+/* There is no input method here. */
+uint32_t GetKeyboardLayout(uint32_t idThread)
+{
+	(void)idThread;
+	return 0;
+}
+
+/* Device contexts: the handle names the window; gdi32 gives it its stock font. */
+uint32_t GetDC(uint64_t hWnd)
+{
+	return (uint32_t)hWnd | 0x80000000u;
+}
+
+int32_t ReleaseDC(uint64_t hWnd, uint32_t hDC)
+{
+	(void)hWnd; (void)hDC;
+	return 1;
+}
+
+/* ---- clipboard viewer: WM_DRAWCLIPBOARD at once and whenever CLIPBOARD changes owner ---- */
+#define WM_DRAWCLIPBOARD 0x308
+
+static volatile uint64_t viewer;
+
+static void *watch_clipboard(void *arg)
+{
+	uint64_t hwnd = (uint64_t)(uintptr_t)arg;
+	Display *dpy = XOpenDisplay(NULL);
+	int event_base, error_base;
+	if (dpy == NULL)
+		return NULL;
+	if (!XFixesQueryExtension(dpy, &event_base, &error_base)) {
+		XCloseDisplay(dpy);
+		return NULL;
+	}
+	XFixesSelectSelectionInput(dpy, DefaultRootWindow(dpy), XInternAtom(dpy, "CLIPBOARD", False),
+		XFixesSetSelectionOwnerNotifyMask);
+	while (viewer == hwnd) {
+		XEvent ev;
+		XNextEvent(dpy, &ev);
+		if (ev.type == event_base + XFixesSelectionNotify && viewer == hwnd)
+			post_message(dpy, hwnd, WM_DRAWCLIPBOARD, 0, 0);
+	}
+	XCloseDisplay(dpy);
+	return NULL;
+}
+
+uint64_t SetClipboardViewer(uint64_t hWndNewViewer)
+{
+	Display *dpy = display();
+	pthread_t thread;
+	viewer = hWndNewViewer;
+	if (dpy)
+		post_message(dpy, hWndNewViewer, WM_DRAWCLIPBOARD, 0, 0);
+	if (pthread_create(&thread, NULL, watch_clipboard, (void *)(uintptr_t)hWndNewViewer) == 0)
+		pthread_detach(thread);
+	return 0;
+}
+
+int32_t ChangeClipboardChain(uint64_t hWndRemove, uint64_t hWndNewNext)
+{
+	(void)hWndNewNext;
+	if (viewer == hWndRemove)
+		viewer = 0;
+	return 1;
+}
+
+/* ---- caret: its state only, nothing is drawn ---- */
+static struct { uint64_t hwnd; int created, x, y, width, height, hidden; } caret;
+
+int32_t CreateCaret(uint64_t hWnd, uint32_t hBitmap, int32_t nWidth, int32_t nHeight)
+{
+	(void)hBitmap;
+	caret.hwnd = hWnd; caret.created = 1; caret.width = nWidth; caret.height = nHeight; caret.hidden = 1;
+	return 1;
+}
+
+int32_t DestroyCaret(void)
+{
+	int was = caret.created;
+	caret.created = 0;
+	return was;
+}
+
+int32_t SetCaretPos(int32_t X, int32_t Y)
+{
+	caret.x = X; caret.y = Y;
+	return caret.created;
+}
+
+int32_t GetCaretPos(int32_t *lpPoint)
+{
+	lpPoint[0] = caret.x; lpPoint[1] = caret.y;
+	return caret.created;
+}
+
+int32_t ShowCaret(uint64_t hWnd)
+{
+	if (!caret.created || (hWnd != 0 && hWnd != caret.hwnd))
+		return 0;
+	caret.hidden = 0;
+	return 1;
+}
+
+int32_t HideCaret(uint64_t hWnd)
+{
+	if (!caret.created || (hWnd != 0 && hWnd != caret.hwnd))
+		return 0;
+	caret.hidden = 1;
+	return 1;
+}
+
+/* ---- scroll bars: each window's SCROLLINFO per bar, nothing is drawn ---- */
+typedef struct {
+	uint32_t cbSize, fMask;
+	int32_t nMin, nMax;
+	uint32_t nPage;
+	int32_t nPos, nTrackPos;
+} SCROLLINFO;
+
+#define SIF_RANGE 0x1
+#define SIF_PAGE 0x2
+#define SIF_POS 0x4
+#define SIF_TRACKPOS 0x10
+#define MAX_BARS 256
+
+static struct { uint64_t hwnd; int32_t bar; SCROLLINFO info; } bars[MAX_BARS];
+static int bar_count;
+
+static SCROLLINFO *find_bar(uint64_t hwnd, int32_t bar)
+{
+	for (int i = 0; i < bar_count; i++)
+		if (bars[i].hwnd == hwnd && bars[i].bar == bar)
+			return &bars[i].info;
+	if (bar_count >= MAX_BARS)
+		return NULL;
+	bars[bar_count].hwnd = hwnd;
+	bars[bar_count].bar = bar;
+	memset(&bars[bar_count].info, 0, sizeof(SCROLLINFO));
+	return &bars[bar_count++].info;
+}
+
+int32_t ShowScrollBar(uint64_t hWnd, int32_t wBar, int32_t bShow)
+{
+	(void)hWnd; (void)wBar; (void)bShow;
+	return 1;
+}
+
+int32_t SetScrollInfo(uint64_t hWnd, int32_t BarFlag, const SCROLLINFO *si, int32_t Redraw)
+{
+	(void)Redraw;
+	SCROLLINFO *s = find_bar(hWnd, BarFlag);
+	if (s == NULL)
+		return 0;
+	if (si->fMask & SIF_RANGE) { s->nMin = si->nMin; s->nMax = si->nMax; }
+	if (si->fMask & SIF_PAGE) s->nPage = si->nPage;
+	if (si->fMask & SIF_POS) s->nPos = si->nPos;
+	s->nTrackPos = s->nPos;
+	return s->nPos;
+}
+
+int32_t GetScrollInfo(uint64_t hWnd, int32_t BarFlag, SCROLLINFO *si)
+{
+	SCROLLINFO *s = find_bar(hWnd, BarFlag);
+	if (s == NULL)
+		return 0;
+	if (si->fMask & SIF_RANGE) { si->nMin = s->nMin; si->nMax = s->nMax; }
+	if (si->fMask & SIF_PAGE) si->nPage = s->nPage;
+	if (si->fMask & SIF_POS) si->nPos = s->nPos;
+	if (si->fMask & SIF_TRACKPOS) si->nTrackPos = s->nTrackPos;
+	return 1;
+}
+
+/* ---- the encoding combo of the comdlg32 stand-in's dialog ---- */
+#define CB_INSERTSTRING 0x14A
+#define CB_SETCURSEL 0x14E
+#define CB_GETCURSEL 0x147
+#define COMBO_MAX 64
+#define DLG_ITEM 0x7F000000u
+
+static char *combo_items[COMBO_MAX];
+static int combo_count, combo_selection = -1;
+static uint32_t combo_dialog;
+
+/* Called by the comdlg32 stand-in: a new dialog with an empty combo. */
+void StubComboReset(uint32_t hDlg)
+{
+	for (int i = 0; i < combo_count; i++)
+		free(combo_items[i]);
+	combo_count = 0;
+	combo_selection = -1;
+	combo_dialog = hDlg;
+}
+
+int StubComboCount(void) { return combo_count; }
+const char *StubComboItem(int i) { return i >= 0 && i < combo_count ? combo_items[i] : NULL; }
+int StubComboGetSel(void) { return combo_selection; }
+void StubComboSetSel(int i) { combo_selection = i; }
+
+uint32_t GetDlgItem(uint32_t hDlg, int32_t nIDDlgItem)
+{
+	return (hDlg == combo_dialog && hDlg != 0) ? DLG_ITEM | (uint32_t)nIDDlgItem : 0;
+}
+
+/* Imported with several signatures: each message reads only the widths its import passes. */
+int64_t SendMessage(uint64_t hWnd, uint32_t Msg, uint64_t wParam, uint64_t lParam)
+{
+	if (combo_dialog == 0 || ((uint32_t)hWnd & 0xFF000000u) != DLG_ITEM)
+		return 0;
+	switch (Msg) {
+	case CB_INSERTSTRING: {
+		int32_t index = (int32_t)(uint32_t)wParam;
+		if (combo_count >= COMBO_MAX)
+			return -1;
+		if (index < 0 || index > combo_count)
+			index = combo_count;
+		memmove(&combo_items[index + 1], &combo_items[index], (combo_count - index) * sizeof(char *));
+		combo_items[index] = strdup((const char *)(uintptr_t)lParam);
+		combo_count++;
+		return index;
+	}
+	case CB_SETCURSEL: {
+		int32_t index = (int32_t)(uint32_t)wParam;
+		combo_selection = (index >= 0 && index < combo_count) ? index : -1;
+		return combo_selection;
+	}
+	case CB_GETCURSEL:
+		return combo_selection;
+	}
+	return 0;
 }

@@ -283,9 +283,8 @@ namespace EncodingOperation
                 if (Value)
                 {
                     FFilterIndex = (int)OpenSave.nFilterIndex;
-                    // Reads up to the first null, so the result is the chosen path without
-                    // padding.
-                    FPathName = Marshal.PtrToStringUni(OpenSave.lpstrFile);
+                    // Reads up to the first null; the setter pads it again for the next dialog.
+                    PathName = Marshal.PtrToStringUni(OpenSave.lpstrFile);
                     FCodepage = ofnComboResult;
                 }
                 return Value;
@@ -311,7 +310,7 @@ namespace EncodingOperation
                 if (Value)
                 {
                     FFilterIndex = (int)OpenSave.nFilterIndex;
-                    FPathName = Marshal.PtrToStringUni(OpenSave.lpstrFile);
+                    PathName = Marshal.PtrToStringUni(OpenSave.lpstrFile);
                     FCodepage = ofnComboResult;
                 }
                 return Value;

@@ -15,3 +15,8 @@ namespace NotePad
 		public string[] Files;
 	}
 }
+
+namespace NotePad
+{
+	public delegate void FileDropEventHandler(object sender, FileDropEventArgs e);
+}

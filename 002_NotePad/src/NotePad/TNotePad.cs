@@ -2501,7 +2501,7 @@ namespace NotePad
                         // The caret row is highlighted only when nothing is selected.
                         bool needHighridht = FStr.SelLength == 0 && FStr.SelEndPos.Y == FFirstVisibleLine + i - 1;
                         int num6 = FLineHeight * (i - 1 + FShowRuler);
-                        rect = new Rectangle(FLeftBarWidth + 6, num6, base.ClientSize.Width, num6 + FLineHeight);
+                        rect = new Rectangle(FLeftBarWidth + 6, num6, base.ClientSize.Width, FLineHeight);
                         rectangle = Rectangle.Intersect(rect, clipRectangle);
                         if (!rectangle.IsEmpty && FFirstVisibleLine + i <= FStr.Count)
                         {
@@ -2509,7 +2509,7 @@ namespace NotePad
                             TNotePadSearch.DoHighlightLine(FStr[FFirstVisibleLine + i - 1].Start);
                             DrawLine(i, needHighridht, tNotePadParser);
                         }
-                        rect = new Rectangle(0, num6, FLeftBarWidth + 3, num6 + FLineHeight);
+                        rect = new Rectangle(0, num6, FLeftBarWidth + 3, FLineHeight);
                         rectangle = Rectangle.Intersect(rect, clipRectangle);
                         // When only logical lines are numbered, the bar is redrawn for every row
                         // even outside the clip, because num5 must keep counting through all rows.

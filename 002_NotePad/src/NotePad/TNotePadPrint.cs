@@ -152,7 +152,7 @@ namespace NotePad {
 					// A screen Graphics is used so the bitmap has the display's resolution.
 					using (Graphics cGraphics = FParent.CreateGraphics()) FBitmap = new Bitmap(FDocArea.Width, FDocArea.Height, cGraphics);
 					using (Graphics cGraphics = Graphics.FromImage(FBitmap)) {
-						cGraphics.FillRectangle(FBackBrush, FDocArea);
+						cGraphics.FillRectangle(FBackBrush, new Rectangle(Point.Empty, FDocArea.Size));
 
 						//背景画像を描く
 						Image cImage = FParent.Options.BackgroundImage;
@@ -184,7 +184,7 @@ namespace NotePad {
 			}
 
 			if (FBitmap != null)
-				e.Graphics.DrawImage(FBitmap, FDocArea.X, FDocArea.Y, FDocArea, GraphicsUnit.Pixel);
+				e.Graphics.DrawImage(FBitmap, FDocArea.X, FDocArea.Y, new Rectangle(Point.Empty, FDocArea.Size), GraphicsUnit.Pixel);
 
 			// The parser fills the shared TNotePadString.LineTokens for each line it parses, so
 			// colour lookups index that array by the character position j.

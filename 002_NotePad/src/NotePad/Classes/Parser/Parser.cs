@@ -15,9 +15,9 @@ namespace NotePad.Classes.Parser
 				FCaseSensitive = caseSensitive;
 			}
 			public bool Find( string word ) {
-				// When the flag is set the comparison is done in lower case, so matching ignores
-				// case; when clear, the match is exact.
-				if( FCaseSensitive ) {
+				// When the flag is clear the comparison is done in lower case, so matching ignores
+				// case; when set, the match is exact.
+				if( !FCaseSensitive ) {
 					string s = word.ToLower();
 					for( int i=0; i<FList.Length; i++ ) {
 						if( FList[i].ToLower().Equals( s ) ) {
@@ -133,6 +133,7 @@ namespace NotePad.Classes.Parser
 				"implicit",
 				"in",
 				"int",
+				"interface",
 				"internal",
 				"is",
 				"lock",
@@ -143,6 +144,7 @@ namespace NotePad.Classes.Parser
 				"object",
 				"operator",
 				"out",
+				"override",
 				"params",
 				"private",
 				"protected",
@@ -173,6 +175,7 @@ namespace NotePad.Classes.Parser
 				"using",
 				"virtual",
 				"void",
+				"volatile",
 				"while"
 			}, true );
 		}

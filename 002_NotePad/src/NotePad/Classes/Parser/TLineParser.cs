@@ -271,9 +271,8 @@ namespace NotePad.Classes.Parser
                 case ltINTEGER : IntegerProc(); break;
                 case ltANK : AnkProc(); break;
                 case ltSYMBOL : FParsePos++; break;
-                // Full-width digits go through AnkProc. That routine stops at the first non-ASCII
-                // character, so each full-width digit becomes a one-character token.
-                case ltDBINTEGER : AnkProc(); break;
+                // Full-width digits form one run like the other double-byte classes.
+                case ltDBINTEGER : DBIntegerProc(); break;
                 case ltDBALPH : DBAlphProc(); break;
                 case ltHIRAGANA : DBHiraProc(); break;
                 case ltKATAKANA : DBKanaProc(); break;
@@ -321,6 +320,15 @@ namespace NotePad.Classes.Parser
                    'A' <= FString[FParsePos] && FString[FParsePos] <= 'Z' ||
                    FString[FParsePos] == '_' ||
                    'a' <= FString[FParsePos] && FString[FParsePos] <= 'z'))
+                    break;
+            }
+        }
+
+        protected virtual void DBIntegerProc () {
+            while (true) {
+                if (++FParsePos >= FString.Length)
+                    break;
+                if (!('０' <= FString[FParsePos] && FString[FParsePos] <= '９'))
                     break;
             }
         }

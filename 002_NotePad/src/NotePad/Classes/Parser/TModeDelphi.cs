@@ -139,7 +139,8 @@ namespace NotePad.Classes.Parser
 						CommentBrock2Proc(0);
 						break;
 					// '%' resumes the same '*)' search as '#', but passes 1 instead of 0, and
-					// FToken is kept as '#' so the line's end state looks the same either way.
+					// FToken is kept as '#'. A comment still open at the line end leaves '$'
+					// as the line's end state, which the resume test above looks for.
 					case '%':
 						FToken = '#';
 						CommentBrock2Proc(1);

@@ -30,16 +30,13 @@ namespace NotePad.Classes.Parser
 			{
 				char current = FSb[FParsePos];
 				// Inside a tag that was just opened, a following '/', '!' or '?' is taken into the
-				// tag as well. This test does not stop the checks below from running.
-				if(FToken==')')
+				// tag as well.
+				if(FToken==')' && (current=='/' || current=='!' || current=='?'))
 				{
-					if(current=='/' || current=='!' || current=='?')
-					{
-						ParseToken(')');
-					}
+					ParseToken(')');
 				}
 				// An open '<!--' comment continues here from the previous line.
-				if(FToken=='\'')
+				else if(FToken=='\'')
 				{
 					ParseToken('&');
 				}

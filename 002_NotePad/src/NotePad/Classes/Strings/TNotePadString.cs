@@ -2408,7 +2408,7 @@ namespace NotePad.Classes.Strings
             tempData.Position = this.FStart.Position;
             tempData.SelStartBefore = this.FStart.Position;
             tempData.SelEndBefore = this.FStart.Position;
-            tempData.CaretAfter = this.FEnd.Position;
+            tempData.CaretAfter = this.FStart.Position;
 
             bool saveBoxMode = this.FBoxMode;
             // Box mode is switched off temporarily, so that SelText returns the plain character

@@ -31,25 +31,97 @@ namespace NotePad.Classes.Win32API
 		public int cy;
 	}
 
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct TRect
+	{
+		public int left;
+		public int top;
+		public int right;
+		public int bottom;
+	}
+
 	/// <summary>
-	/// The four rcArea fields lay out a RECT in place, keeping the struct blittable for the IMM
-	/// calls.
+	/// rcArea lays out a RECT in place, keeping the struct blittable for the IMM calls.
 	/// </summary>
 	[StructLayout(LayoutKind.Sequential, CharSet=CharSet.Ansi)]
 	internal struct TCompositionForm
 	{
-		public int dwStyle;
+		public uint dwStyle;
 		public TPoint ptCurrentPos;
-		public int rcArea_left;
-		public int rcArea_top;
-		public int rcArea_right;
-		public int rcArea_bottom;
+		public TRect rcArea;
 	}
 
-	[StructLayout(LayoutKind.Sequential)]
+	[StructLayout(LayoutKind.Sequential, CharSet=CharSet.Auto)]
 	internal struct TRegisterWord
 	{
-		public IntPtr lpReading;
-		public IntPtr lpWord;
+		public string lpReading;
+		public string lpWord;
+	}
+
+	/// <summary>
+	/// TEXTMETRICW: GetTextMetrics writes all of it.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, CharSet=CharSet.Unicode)]
+	internal struct TTextMetric
+	{
+		public int tmHeight;
+		public int tmAscent;
+		public int tmDescent;
+		public int tmInternalLeading;
+		public int tmExternalLeading;
+		public int tmAveCharWidth;
+		public int tmMaxCharWidth;
+		public int tmWeight;
+		public int tmOverhang;
+		public int tmDigitizedAspectX;
+		public int tmDigitizedAspectY;
+		public char tmFirstChar;
+		public char tmLastChar;
+		public char tmDefaultChar;
+		public char tmBreakChar;
+		public byte tmItalic;
+		public byte tmUnderlined;
+		public byte tmStruckOut;
+		public byte tmPitchAndFamily;
+		public byte tmCharSet;
+	}
+
+	/// <summary>
+	/// LOGFONT with its 32-character face name.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, CharSet=CharSet.Auto)]
+	internal struct TLogFont
+	{
+		public int lfHeight;
+		public int lfWidth;
+		public int lfEscapement;
+		public int lfOrientation;
+		public int lfWeight;
+		public byte lfItalic;
+		public byte lfUnderline;
+		public byte lfStrikeOut;
+		public byte lfCharSet;
+		public byte lfOutPrecision;
+		public byte lfClipPrecision;
+		public byte lfQuality;
+		public byte lfPitchAndFamily;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst=32)]
+		public string lfFaceName;
+	}
+
+	/// <summary>
+	/// RECONVERTSTRING: the 32-byte header of the IME reconversion buffer.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct TReconvertString
+	{
+		public uint dwSize;
+		public uint dwVersion;
+		public uint dwStrLen;
+		public uint dwStrOffset;
+		public uint dwCompStrLen;
+		public uint dwCompStrOffset;
+		public uint dwTargetStrLen;
+		public uint dwTargetStrOffset;
 	}
 }

@@ -70,6 +70,9 @@ namespace NotePad.Classes.Win32API
 		internal static extern uint GetDC([In]IntPtr hWnd);
 
 		[DllImport(user32)]
+		internal static extern bool GetClientRect([In]IntPtr hWnd, out System.Drawing.Rectangle lpRect);
+
+		[DllImport(user32)]
 		internal static extern int ReleaseDC([In]IntPtr hWnd,uint hDC);
 
 		[DllImport(gdi32)]
