@@ -312,6 +312,8 @@ namespace GrepFrame
 		public int Line;
 	}
 
+	public delegate void ItemSelectedHandler(object sender, ItemSelectedArgs e);
+
 
 	/// <summary>
 	/// 文字列を行単位で扱う。
@@ -918,7 +920,7 @@ namespace MainForm
 				return;
 			}
 			#endregion
-			FPrinelorTabForm = new TWinForm();
+			FPrinelorTabForm = new TPrinelorTabForm();
 			using (FPrinelorTabForm)
 			{
 				Application.Run(FPrinelorTabForm);

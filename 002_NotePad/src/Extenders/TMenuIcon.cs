@@ -197,6 +197,16 @@ namespace Extenders
 			bmp.Dispose();
 			return bmp1;
 		}
+		/// <summary>
+		/// The item's shortcut as text, "" when it has none.
+		/// </summary>
+		internal static string GetMenuShortCut( MenuItem sender ) {
+			if( sender.Shortcut == Shortcut.None || !sender.ShowShortcut ) {
+				return "";
+			}
+			return TypeDescriptor.GetConverter( typeof( Keys ) ).ConvertToString( (Keys)sender.Shortcut );
+		}
+
 		internal static string GetMenuText( MenuItem sender ) {
 			string s = sender.Text;
 			for( int i=0; i<s.Length; i++ ) {

@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.ComponentModel;
 using NotePad;
+using funcs = EditorDialogs.Classes.funcs;
 using EncodingOperation;
 
 namespace MainForm

@@ -145,7 +145,7 @@ namespace MainForm {
             // An editor tab is disposed only if TabCanClose agrees; false means it stays open.
             if (page is TEditorTab) {
                 Boolean ret = (page as TEditorTab).TabCanClose();
-                if (ret) ((page as TEditorTab).Dispose());
+                if (ret) (page as TEditorTab).Dispose();
                 System.GC.Collect();
                 return ret;
             } else {

@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using DelphiClasses;
-using funcs = NotePad.funcs;
+using funcs = EditorDialogs.Classes.funcs;
 
 namespace MainForm
 {

@@ -13,60 +13,7 @@ namespace MainForm
 {
 	internal partial class TPrinelorTabForm : Form
 	{
-		public string[] FGrepStrings;
-		public string[] FGrepDirs;
-		public string[] FGrepFilters;
-		public bool FGrepMatchCase;
-		public bool FGrepRegEx;
-		public bool FGrepSubDir;
-		private EncodingOperation.EncodingOpenSave OpenDlg;
-		private EncodingOperation.EncodingOpenSave OpenMacroDlg;
-		private System.Collections.ArrayList FClipArray;
-		public bool FCanPaste;
-		private MainForm.TMainPanel Panel1;
 
-		private System.Windows.Forms.MenuItem MenuReload;
-		private System.Windows.Forms.MenuItem MenuParent;
-		private System.Windows.Forms.MenuItem MenuSave;
-		private System.Windows.Forms.MenuItem MenuSaveAs;
-		private System.Windows.Forms.MenuItem MenuUndo;
-		private System.Windows.Forms.MenuItem MenuRedo;
-		private System.Windows.Forms.MenuItem MenuCut;
-		private System.Windows.Forms.MenuItem MenuCopy;
-		private System.Windows.Forms.MenuItem MenuPaste;
-		private System.Windows.Forms.MenuItem MenuDelete;
-		private System.Windows.Forms.MenuItem MenuSelAll;
-		private System.Windows.Forms.MenuItem MenuFind;
-		private System.Windows.Forms.MenuItem MenuFindPrev;
-		private System.Windows.Forms.MenuItem MenuFindNext;
-		private System.Windows.Forms.MenuItem MenuReplace;
-		private System.Windows.Forms.MenuItem MenuLineEnd;
-		private System.Windows.Forms.MenuItem MenuGoLine;
-		private System.Windows.Forms.MenuItem MenuImeRegWord;
-		private System.Windows.Forms.MenuItem MenuClipHist;
-		private System.Windows.Forms.MenuItem MenuWrapToReturn;
-		private System.Windows.Forms.MenuItem MenuAlphabet;
-		private System.Windows.Forms.MenuItem MenuKana;
-		private System.Windows.Forms.MenuItem MenuCompile;
-		private System.Windows.Forms.MenuItem MenuScriptRunThis;
-		private System.Windows.Forms.MenuItem MenuBoxMode;
-		private System.Windows.Forms.MenuItem MenuPasteBox;
-		private System.Windows.Forms.ToolBarButton toolBarReload;
-		private System.Windows.Forms.ToolBarButton toolBarParent;
-		private System.Windows.Forms.ToolBarButton toolBarSave;
-		private System.Windows.Forms.ToolBarButton toolBarUndo;
-		private System.Windows.Forms.ToolBarButton toolBarRedo;
-		private System.Windows.Forms.ToolBarButton toolBarCut;
-		private System.Windows.Forms.ToolBarButton toolBarCopy;
-		private System.Windows.Forms.ToolBarButton toolBarPaste;
-		private System.Windows.Forms.ToolBarButton toolBarFind;
-		private System.Windows.Forms.ToolBarButton toolBarFindPrev;
-		private System.Windows.Forms.ToolBarButton toolBarFindNext;
-		private System.Windows.Forms.ToolBarButton toolBarReplace;
-		private System.Windows.Forms.MenuItem menuPrintPreview;
-		private System.Windows.Forms.MenuItem menuPrint;
-		private System.Windows.Forms.MenuItem menuModeParent;
-		private System.Windows.Forms.MenuItem menuClearHighlight;
 
 
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Diagnostics;
 using DelphiClasses;
 using NotePad;
+using funcs = EditorDialogs.Classes.funcs;
 using EncodingOperation;
 using System.Windows.Forms;
 

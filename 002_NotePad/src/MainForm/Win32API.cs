@@ -35,6 +35,7 @@ namespace MainForm {
 		 * );
 		 */
         private const string user32 = "user32.dll";
+        internal const uint WM_SETTEXT = 0x000C;
         /// <summary>
         /// Both SendMessage imports share one entry point and differ only in their managed
         /// signatures, so the right one is picked by the kind of lParam being passed: a number

@@ -31,5 +31,21 @@ namespace EditorDialogs.Classes
             }
             return new Font(FontFamily.GenericMonospace, ASize);
         }
+
+        /// <summary>
+        /// The tab caption for a path: its file name, "" for a new text.
+        /// </summary>
+        public static string TabShort(string APath)
+        {
+            return string.IsNullOrEmpty(APath) ? "" : System.IO.Path.GetFileName(APath);
+        }
+
+        /// <summary>
+        /// The full long form of a path.
+        /// </summary>
+        public static string GetLongName(string APath)
+        {
+            return System.IO.Path.GetFullPath(APath);
+        }
     }
 }
