@@ -13,7 +13,7 @@ namespace Tests
 	{
 		private const int E_FAIL = unchecked((int)0x80004005);
 		private const int E_INVALIDARG = unchecked((int)0x80070057);
-		private static readonly string Dir = Path.Combine(Path.GetTempPath(), "admenu-tests");
+		private static readonly string Dir = Path.Combine(Path.GetTempPath(), "admenu-tests-" + Process.GetCurrentProcess().Id);
 
 		private static string MakeFile(string name, byte[] content)
 		{

@@ -45,10 +45,91 @@ namespace CustomControls
             Timer1.Stop();
         }
 
+        public TCustomTabControl()
+        {
+            Timer1 = new System.Windows.Forms.Timer();
+            Timer1.Interval = 500;
+            Timer1.Tick += new System.EventHandler(Timer1_Tick);
+            AllowDrop = true;
+        }
+
         protected override void OnDragDrop(DragEventArgs drgevent)
         {
             base.OnDragDrop(drgevent);
             Timer1.Stop();
+            // A dragged tab dropped on another tab moves there.
+            TabPage page = drgevent.Data.GetData(typeof(TabPage)) as TabPage;
+            if (page != null)
+            {
+                MoveTab(page, TabFromPoint(PointToClient(new Point(drgevent.X, drgevent.Y))));
+            }
+        }
+
+        /// <summary>
+        /// Moves page to the place of target (a tab of this control).
+        /// </summary>
+        public void MoveTab(TabPage page, TabPage target)
+        {
+            int index = IndexOfTab(target);
+            if (target == null || page == target || IndexOfTab(page) < 0)
+            {
+                return;
+            }
+            TabPages.Remove(page);
+            TabPages.Insert(index, page);
+            SelectedTab = page;
+        }
+
+        /// <summary>
+        /// A tab dragged here can be dropped; anything else dragged over the strip selects the tab
+        /// under it after a moment.
+        /// </summary>
+        protected override void OnDragOver(DragEventArgs drgevent)
+        {
+            base.OnDragOver(drgevent);
+            if (drgevent.Data.GetDataPresent(typeof(TabPage)))
+            {
+                drgevent.Effect = DragDropEffects.Move;
+                return;
+            }
+            Point p = PointToClient(new Point(drgevent.X, drgevent.Y));
+            if (p != FOldPoint)
+            {
+                FOldPoint = p;
+                Timer1.Stop();
+                Timer1.Start();
+            }
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            FDDTab = e.Button == MouseButtons.Left ? TabFromPoint(new Point(e.X, e.Y)) : null;
+        }
+
+        /// <summary>
+        /// Moving with a tab pressed drags it; hovering shows the tab's tool tip as the long hint.
+        /// </summary>
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            if (FDDTab != null && e.Button == MouseButtons.Left)
+            {
+                object tab = FDDTab;
+                FDDTab = null;
+                DoDragDrop(tab, DragDropEffects.Move);
+                return;
+            }
+            TabPage page = TabFromPoint(new Point(e.X, e.Y));
+            string hint = page == null ? "" : page.ToolTipText;
+            if (hint != FLongHint)
+            {
+                FLongHint = hint;
+                if (h != null)
+                {
+                    h(this, System.EventArgs.Empty);
+                }
+            }
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
