@@ -53,6 +53,8 @@ static int run(char *const argv[], char *out, size_t size)
 		return 0;
 	pid_t pid = fork();
 	if (pid == 0) {
+		/* No session bus here: GTK keeps its settings in memory. */
+		setenv("GSETTINGS_BACKEND", "memory", 0);
 		dup2(fd[1], 1);
 		close(fd[0]);
 		close(fd[1]);

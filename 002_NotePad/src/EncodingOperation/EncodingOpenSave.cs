@@ -215,7 +215,8 @@ namespace EncodingOperation
 
 		public string PathName
 		{
-			get{return FPathName;}
+			// The padding is the dialog buffer's, not part of the path.
+			get{return FPathName.TrimEnd('\0');}
 			set
 			{
 				// Pads to MAX_PATH; a value already that long or longer is kept unpadded.

@@ -8,7 +8,7 @@ namespace MainForm
 	/// 隠しウィンドウ。二つ目の起動はこの Caption のウィンドウを探して、WM_SETTEXT でファイル名を
 	/// 渡します。クリップボードビューアのチェインにも参加します。
 	/// </summary>
-	internal class TInvisible : NativeWindow, IDisposable
+	internal class TInvisible : Form
 	{
 		internal const string InvisibleCaption = "Prinelor Invisible Window";
 		private const int WM_SETTEXT = 0x000C;
@@ -18,14 +18,9 @@ namespace MainForm
 
 		public TInvisible()
 		{
-			CreateParams cp = new CreateParams();
-			cp.Caption = InvisibleCaption;
-			CreateHandle(cp);
-		}
-
-		public void Dispose()
-		{
-			DestroyHandle();
+			ShowInTaskbar = false;
+			Text = InvisibleCaption;
+			CreateHandle();
 		}
 
 		public void RegClipViewer()
