@@ -507,6 +507,373 @@ namespace MainForm
 			}
 			GC.Collect();
 		}
+
+		void MenuFolder_Click(Object sender, EventArgs e)
+		{
+			if (folderBrowserDialog1.ShowDialog(this) == DialogResult.OK)
+			{
+				AcceptFolder(folderBrowserDialog1.SelectedPath);
+			}
+		}
+
+		/// <summary>
+		/// Shows one item of parent per entry of list, with the entry as its caption; the rest are
+		/// hidden.
+		/// </summary>
+		void ShowHistItems(MenuItem parent, TStringList list)
+		{
+			for (int i = 0; i < parent.MenuItems.Count; i++)
+			{
+				parent.MenuItems[i].Visible = i < list.Count;
+				if (i < list.Count)
+				{
+					parent.MenuItems[i].Text = "&" + i.ToString("X") + " " + list[i];
+				}
+			}
+		}
+
+		void MenuOpenParent_Popup(Object sender, EventArgs e)
+		{
+			HistReadINI();
+			ShowHistItems(MenuOpenParent, HistFiles);
+		}
+
+		void MenuFolderParent_Popup(Object sender, EventArgs e)
+		{
+			HistReadINI();
+			ShowHistItems(MenuFolderParent, HistFolders);
+		}
+
+		void MenuHistFile_Click(Object sender, EventArgs e)
+		{
+			AcceptFile(HistFiles[((MenuItem)sender).Index], EncodingOperation.TFileCode.fcNONE);
+		}
+
+		void MenuHistFolder_Click(Object sender, EventArgs e)
+		{
+			AcceptFolder(HistFolders[((MenuItem)sender).Index]);
+		}
+
+		/// <summary>
+		/// The whole text of the active editor becomes text, as one undoable edit.
+		/// </summary>
+		void ReplaceAllText(string text)
+		{
+			NotePad.TNotePad editor = GetActiveEditor();
+			editor.SelectAll();
+			editor.SelectedText = text;
+		}
+
+		void MenuCRLF_Click(Object sender, EventArgs e)
+		{
+			ReplaceAllText(GetActiveEditor().GetTextCRLF());
+		}
+
+		void MenuLF_Click(Object sender, EventArgs e)
+		{
+			ReplaceAllText(GetActiveEditor().GetTextLF());
+		}
+
+		void MenuCR_Click(Object sender, EventArgs e)
+		{
+			ReplaceAllText(GetActiveEditor().GetTextCR());
+		}
+
+		void menuPrint_Click(Object sender, EventArgs e)
+		{
+			NotePad.TNotePadPrint.Print(GetActiveEditor());
+		}
+
+		void menuPrintPreview_Click(Object sender, EventArgs e)
+		{
+			NotePad.TNotePadPrint.PrintPreview(GetActiveEditor());
+		}
+
+		void menuPrintPageSetup_Click(Object sender, EventArgs e)
+		{
+			EditorDialogs.PrintSettingForm form = new EditorDialogs.PrintSettingForm();
+			try
+			{
+				form.PrinterSettings = NotePad.TNotePadPrint.PrinterSettings;
+				form.PageSettings = NotePad.TNotePadPrint.PageSettings;
+				form.FontName = NotePad.TNotePadPrint.Font.Name;
+				form.FontSize = NotePad.TNotePadPrint.Font.Size;
+				form.LineMargin = NotePad.TNotePadPrint.LineMargin;
+				form.PrintMode = NotePad.TNotePadPrint.PrintMode;
+				if (form.ShowDialog(this) == DialogResult.OK)
+				{
+					NotePad.TNotePadPrint.PrinterSettings = form.PrinterSettings;
+					NotePad.TNotePadPrint.PageSettings = form.PageSettings;
+					NotePad.TNotePadPrint.Font = EditorDialogs.Classes.funcs.TryToGetFont(form.FontName, form.FontSize);
+					NotePad.TNotePadPrint.LineMargin = form.LineMargin;
+					NotePad.TNotePadPrint.PrintMode = form.PrintMode;
+					AppWriteINI();
+				}
+			}
+			finally
+			{
+				form.Dispose();
+			}
+		}
+
+		void MenuUndo_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().Undo();
+		}
+
+		void MenuRedo_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().Redo();
+		}
+
+		void MenuCut_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().Cut();
+		}
+
+		void MenuCopy_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().Copy();
+		}
+
+		void MenuPaste_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().Paste();
+		}
+
+		void MenuPasteBox_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().PasteBox();
+		}
+
+		void MenuDelete_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().SelectedText = "";
+		}
+
+		void MenuSelAll_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().SelectAll();
+		}
+
+		void MenuBoxMode_Click(Object sender, EventArgs e)
+		{
+			NotePad.TNotePad editor = GetActiveEditor();
+			editor.BoxSelectMode = !editor.BoxSelectMode;
+			ActionBoxModeChecked(editor.BoxSelectMode);
+		}
+
+		void MenuGoLine_Click(Object sender, EventArgs e)
+		{
+			EditorDialogs.InputForm form = new EditorDialogs.InputForm();
+			try
+			{
+				form.Text = Prinelor.AppName;
+				form.Message = "移動する行番号を入力してください。";
+				int line;
+				if (form.ShowDialog(this) == DialogResult.OK && int.TryParse(form.InputText.Trim(), out line))
+				{
+					GetActiveEditor().JumpToLine(line - 1);
+				}
+			}
+			finally
+			{
+				form.Dispose();
+			}
+		}
+
+		void MenuImeRegWord_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().ImeRegWord();
+		}
+
+		void MenuClipHist_Popup(Object sender, EventArgs e)
+		{
+			for (int i = 0; i < MenuClipHist.MenuItems.Count; i++)
+			{
+				MenuClipHist.MenuItems[i].Visible = i < FClipArray.Count;
+				if (i < FClipArray.Count)
+				{
+					// One line of the text stands for it.
+					string text = ((string)FClipArray[i]).Replace("\r\n", "\n").Replace('\r', '\n');
+					int lf = text.IndexOf('\n');
+					MenuClipHist.MenuItems[i].Text = "&" + i.ToString("X") + " " + (lf < 0 ? text : text.Substring(0, lf) + "...");
+				}
+			}
+		}
+
+		void MenuClipItem_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().SelectedText = (string)FClipArray[((MenuItem)sender).Index];
+		}
+
+		void MenuFind_Click(Object sender, EventArgs e)
+		{
+			ActionFind(GetActiveEditor());
+		}
+
+		void MenuFindPrev_Click(Object sender, EventArgs e)
+		{
+			ActionFindPrev(GetActiveEditor());
+		}
+
+		void MenuFindNext_Click(Object sender, EventArgs e)
+		{
+			ActionFindNext(GetActiveEditor());
+		}
+
+		void MenuReplace_Click(Object sender, EventArgs e)
+		{
+			ActionReplace(GetActiveEditor());
+		}
+
+		void menuClearHighlight_Click(Object sender, EventArgs e)
+		{
+			NotePad.TNotePadSearch.ClearHighlight = true;
+			Prinelor.InvalidateEditor();
+		}
+
+		void MenuGrep_Click(Object sender, EventArgs e)
+		{
+			Panel1.PageControl.CreateGrep();
+		}
+
+		void MenuShowControl_Popup(Object sender, EventArgs e)
+		{
+			MenuShowToolBar.Checked = toolBar1.Visible;
+			MenuShowStatusBar.Checked = statusBar1.Visible;
+		}
+
+		void MenuShowToolBar_Click(Object sender, EventArgs e)
+		{
+			toolBar1.Visible = !toolBar1.Visible;
+			MenuShowToolBar.Checked = toolBar1.Visible;
+			AppWriteINI();
+		}
+
+		void MenuShowStatusBar_Click(Object sender, EventArgs e)
+		{
+			statusBar1.Visible = !statusBar1.Visible;
+			MenuShowStatusBar.Checked = statusBar1.Visible;
+			AppWriteINI();
+		}
+
+		void SetWordWrap(NotePad.TWordWrap wrap)
+		{
+			Prinelor.WordWrap = wrap;
+			UpdateWrapChecked();
+			SetAllEditorMode();
+			AppWriteINI();
+		}
+
+		void MenuWrapNone_Click(Object sender, EventArgs e)
+		{
+			SetWordWrap(NotePad.TWordWrap.None);
+		}
+
+		void MenuWrapCount_Click(Object sender, EventArgs e)
+		{
+			SetWordWrap(NotePad.TWordWrap.Count);
+		}
+
+		void MenuWrapRight_Click(Object sender, EventArgs e)
+		{
+			SetWordWrap(NotePad.TWordWrap.Right);
+		}
+
+		void menuModeParent_Popup(Object sender, EventArgs e)
+		{
+			NotePad.Classes.Parser.TNotePadMode mode = GetActiveEditor().CurrentMode;
+			menuModeDefault.Checked = mode == NotePad.TNotePad.ModeDefault;
+			menuModeHtml.Checked = mode == NotePad.TNotePad.ModeHtml;
+			menuModeCSharp.Checked = mode == NotePad.TNotePad.ModeCSharp;
+			menuModeDelphi.Checked = mode == NotePad.TNotePad.ModeDelphi;
+			menuModeJScript.Checked = mode == NotePad.TNotePad.ModeJScript;
+		}
+
+		void menuModeDefault_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().CurrentMode = NotePad.TNotePad.ModeDefault;
+		}
+
+		void menuModeHtml_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().CurrentMode = NotePad.TNotePad.ModeHtml;
+		}
+
+		void menuModeCSharp_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().CurrentMode = NotePad.TNotePad.ModeCSharp;
+		}
+
+		void menuModeDelphi_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().CurrentMode = NotePad.TNotePad.ModeDelphi;
+		}
+
+		void menuModeJScript_Click(Object sender, EventArgs e)
+		{
+			GetActiveEditor().CurrentMode = NotePad.TNotePad.ModeJScript;
+		}
+
+		void MenuWrapToReturn_Click(Object sender, EventArgs e)
+		{
+			ReplaceAllText(GetActiveEditor().GetReturnedString());
+		}
+
+		/// <summary>
+		/// Replaces the selection with itself where each run of the characters that inRun accepts
+		/// is converted by StrConv; the other characters stay as they are.
+		/// </summary>
+		void ConvertSelection(Predicate<char> inRun, Microsoft.VisualBasic.VbStrConv conversion)
+		{
+			NotePad.TNotePad editor = GetActiveEditor();
+			string text = editor.SelectedText;
+			System.Text.StringBuilder result = new System.Text.StringBuilder();
+			int i = 0;
+			while (i < text.Length)
+			{
+				int start = i;
+				bool run = inRun(text[i]);
+				while (i < text.Length && inRun(text[i]) == run)
+				{
+					i++;
+				}
+				string part = text.Substring(start, i - start);
+				result.Append(run ? Microsoft.VisualBasic.Strings.StrConv(part, conversion, 0x411) : part);
+			}
+			editor.SelectedText = result.ToString();
+		}
+
+		void MenuToUpper_Click(Object sender, EventArgs e)
+		{
+			ConvertSelection(delegate(char c) { return true; }, Microsoft.VisualBasic.VbStrConv.Uppercase);
+		}
+
+		void MenuToLower_Click(Object sender, EventArgs e)
+		{
+			ConvertSelection(delegate(char c) { return true; }, Microsoft.VisualBasic.VbStrConv.Lowercase);
+		}
+
+		void MenuHanKanaToZenKana_Click(Object sender, EventArgs e)
+		{
+			ConvertSelection(delegate(char c) { return c >= '\uFF66' && c <= '\uFF9F'; }, Microsoft.VisualBasic.VbStrConv.Wide);
+		}
+
+		void MenuZenKanaToHanKana_Click(Object sender, EventArgs e)
+		{
+			ConvertSelection(delegate(char c) { return c >= '\u30A1' && c <= '\u30FC'; }, Microsoft.VisualBasic.VbStrConv.Narrow);
+		}
+
+		void MenuKataKanaToHiraKana_Click(Object sender, EventArgs e)
+		{
+			ConvertSelection(delegate(char c) { return c >= '\u30A1' && c <= '\u30F6'; }, Microsoft.VisualBasic.VbStrConv.Hiragana);
+		}
+
+		void MenuHiraKanaToKataKana_Click(Object sender, EventArgs e)
+		{
+			ConvertSelection(delegate(char c) { return c >= '\u3041' && c <= '\u3096'; }, Microsoft.VisualBasic.VbStrConv.Katakana);
+		}
 		#endregion
 	}
 }

@@ -344,11 +344,11 @@ namespace MainForm
 				FindSL = new TStringList();
 
 				// Duplicates are removed before each add, so a repeated string keeps only its
-				// latest position. Entries equal to the current TNotePadSearch.FindString are also
-				// removed, because that string is put at the front below.
+				// latest position. Entries equal to the current TNotePadSearch.FindString are
+				// skipped, because that string is put at the front below.
 				for (i = 0; i < 10; i++)
 				{
-					if (FindStrings[i].Length > 0)
+					if (FindStrings[i].Length > 0 && !FindStrings[i].Equals(TNotePadSearch.FindString))
 					{
 						for (j = 0; j < FindSL.Count; )
 						{
@@ -387,10 +387,10 @@ namespace MainForm
 				ReplaceSL = new TStringList();
 
 				// Same merge as the find list: duplicates keep their latest position, and the
-				// current replace string is removed here and inserted first.
+				// current replace string is skipped here and inserted first.
 				for (i = 0; i < 10; i++)
 				{
-					if (ReplaceStrings[i].Length > 0)
+					if (ReplaceStrings[i].Length > 0 && !ReplaceStrings[i].Equals(TNotePadSearch.ReplaceString))
 					{
 						for (j = 0; j < ReplaceSL.Count; )
 						{
