@@ -130,10 +130,11 @@ namespace Tests
 		{
 			string a = MainFormTests.MakeFile("recent-a.txt", "a"), b = MainFormTests.MakeFile("recent-b.txt", "b");
 			using (TMemIniFile ini = ProgramIni()) {
+				for (int i = 1; i <= 16; i++)
+					ini.WriteStringUTF7("HIST", "FILE" + i, "");
 				ini.WriteStringUTF7("HIST", "FILE1", a);
 				ini.WriteStringUTF7("HIST", "FILE2", Path.Combine(Path.GetTempPath(), "recent-missing.txt"));
 				ini.WriteStringUTF7("HIST", "FILE3", b);
-				ini.WriteStringUTF7("HIST", "FILE4", "");
 				ini.UpdateFile();
 			}
 			TPrinelorTabForm form = MainFormTests.NewMainForm();

@@ -2,6 +2,10 @@
 // exists only in .NET Framework on Windows: the members TScriptEngine calls, the scripts run by Jint.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using Jint;
 
 namespace Microsoft.Vsa
 {
@@ -135,6 +139,29 @@ namespace Microsoft.JScript.Vsa
 		public int Severity { get; set; }
 	}
 
+	/// <summary>
+	/// A .NET type named in a script (System.Windows.Forms.Button) is handed on as a Type, as
+	/// JScript .NET does.
+	/// </summary>
+	internal class TTypeConverter : Jint.Runtime.Interop.DefaultTypeConverter
+	{
+		public TTypeConverter(Jint.Engine engine) : base(engine)
+		{
+		}
+
+		public override bool TryConvert(object value, Type type, IFormatProvider formatProvider, out object converted)
+		{
+			// The type reaches here as the delegate that calls its TypeReference.
+			Delegate call = value as Delegate;
+			Jint.Runtime.Interop.TypeReference reference = (call != null ? call.Target : value) as Jint.Runtime.Interop.TypeReference;
+			if (type == typeof(Type) && reference != null) {
+				converted = reference.ReferenceType;
+				return true;
+			}
+			return base.TryConvert(value, type, formatProvider, out converted);
+		}
+	}
+
 	public class VsaEngine : IVsaEngine
 	{
 		private TVsaItems FItems = new TVsaItems();
@@ -192,14 +219,42 @@ namespace Microsoft.JScript.Vsa
 			return FCompiled;
 		}
 
+		/// <summary>The names of the items of one kind, one a line.</summary>
+		private string Names(VsaItemType itemType, bool assemblyNames)
+		{
+			List<string> names = new List<string>();
+			foreach (TVsaItem item in FItems.List)
+				if (item.ItemType == itemType)
+					names.Add(assemblyNames ? item.AssemblyName : item.Name);
+			return string.Join("\n", names.ToArray());
+		}
+
 		/// <summary>Runs the code with each AppGlobal item bound to the site's object of that name.</summary>
 		public void Run()
 		{
-			Jint.Engine engine = new Jint.Engine();
-			foreach (TVsaItem item in FItems.List)
-				if (item.ItemType == VsaItemType.AppGlobal)
-					engine.SetValue(item.Name, Site.GetGlobalInstance(item.Name));
-			engine.Execute(Code);
+			Execute(Site, Names(VsaItemType.AppGlobal, false), Names(VsaItemType.Reference, true), Code);
+		}
+
+		/// <summary>
+		/// Runs code with Jint: each global name is bound to the site's instance of that name, and
+		/// the referenced assemblies' namespaces are reachable from the script. The compiled
+		/// startup class calls this too.
+		/// </summary>
+		public static void Execute(IVsaSite site, string globals, string references, string code)
+		{
+			List<Assembly> assemblies = new List<Assembly>();
+			foreach (string reference in references.Split('\n')) {
+				try {
+					assemblies.Add(Path.IsPathRooted(reference) ? Assembly.LoadFrom(reference) : Assembly.Load(Path.GetFileNameWithoutExtension(reference)));
+				} catch (IOException) {
+					// A reference this host does not have is left out.
+				}
+			}
+			Jint.Engine engine = new Jint.Engine(options => options.AllowClr(assemblies.ToArray()).SetTypeConverter(e => new TTypeConverter(e)));
+			foreach (string name in globals.Split('\n'))
+				if (name.Length > 0)
+					engine.SetValue(name, site.GetGlobalInstance(name));
+			engine.Execute(code);
 		}
 
 		public void Close()
@@ -207,9 +262,43 @@ namespace Microsoft.JScript.Vsa
 			FItems.List.Clear();
 		}
 
+		/// <summary>
+		/// The bytes of an assembly holding RootNamespace._Startup, a BaseVsaStartup whose Startup
+		/// runs this engine's code on the site given to SetSite.
+		/// </summary>
 		public void SaveCompiledState(out byte[] pe, out byte[] debugInfo)
 		{
-			throw new NotSupportedException("SaveCompiledState");
+			AssemblyName name = new AssemblyName(string.IsNullOrEmpty(Name) ? "JScript" : Name);
+			string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			string file = name.Name + ".dll";
+			AssemblyBuilder assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(name, AssemblyBuilderAccess.Save, dir);
+			ModuleBuilder module = assembly.DefineDynamicModule(name.Name, file);
+			TypeBuilder type = module.DefineType(RootNamespace + "._Startup", TypeAttributes.Public | TypeAttributes.Class, typeof(BaseVsaStartup));
+			type.DefineDefaultConstructor(MethodAttributes.Public);
+			FieldInfo site = typeof(BaseVsaStartup).GetField("site", BindingFlags.NonPublic | BindingFlags.Instance);
+			MethodAttributes attributes = MethodAttributes.Public | MethodAttributes.Virtual | MethodAttributes.HideBySig;
+
+			ILGenerator il = type.DefineMethod("Startup", attributes, typeof(void), Type.EmptyTypes).GetILGenerator();
+			il.Emit(OpCodes.Ldarg_0);
+			il.Emit(OpCodes.Ldfld, site);
+			il.Emit(OpCodes.Ldstr, Names(VsaItemType.AppGlobal, false));
+			il.Emit(OpCodes.Ldstr, Names(VsaItemType.Reference, true));
+			il.Emit(OpCodes.Ldstr, Code);
+			il.Emit(OpCodes.Call, typeof(VsaEngine).GetMethod("Execute"));
+			il.Emit(OpCodes.Ret);
+
+			il = type.DefineMethod("Shutdown", attributes, typeof(void), Type.EmptyTypes).GetILGenerator();
+			il.Emit(OpCodes.Ldarg_0);
+			il.Emit(OpCodes.Ldnull);
+			il.Emit(OpCodes.Stfld, site);
+			il.Emit(OpCodes.Ret);
+
+			type.CreateType();
+			assembly.Save(file);
+			pe = File.ReadAllBytes(Path.Combine(dir, file));
+			debugInfo = null;
+			Directory.Delete(dir, true);
 		}
 	}
 }

@@ -517,12 +517,12 @@ namespace MainForm
 		}
 
 		/// <summary>
-		/// Shows one item of parent per entry of list, with the entry as its caption; the rest are
-		/// hidden.
+		/// Shows one of the sixteen history items that lead parent per entry of list, with the
+		/// entry as its caption; the rest are hidden.
 		/// </summary>
 		void ShowHistItems(MenuItem parent, TStringList list)
 		{
-			for (int i = 0; i < parent.MenuItems.Count; i++)
+			for (int i = 0; i < 16; i++)
 			{
 				parent.MenuItems[i].Visible = i < list.Count;
 				if (i < list.Count)
@@ -873,6 +873,87 @@ namespace MainForm
 		void MenuHiraKanaToKataKana_Click(Object sender, EventArgs e)
 		{
 			ConvertSelection(delegate(char c) { return c >= '\u3041' && c <= '\u3096'; }, Microsoft.VisualBasic.VbStrConv.Katakana);
+		}
+
+		void MenuOpenScript_Click(Object sender, EventArgs e)
+		{
+			if (OpenMacroDlg.OpenExecute(Handle))
+			{
+				AcceptMacro(OpenMacroDlg.PathName, OpenMacroDlg.CodePage);
+			}
+		}
+
+		void MenuMacroParent_Popup(Object sender, EventArgs e)
+		{
+			HistReadINI();
+			ShowHistItems(MenuMacroParent, HistMacros);
+		}
+
+		void MenuHistMacro_Click(Object sender, EventArgs e)
+		{
+			AcceptMacro(HistMacros[((MenuItem)sender).Index], EncodingOperation.TFileCode.fcNONE);
+		}
+
+		void MenuScriptRunThis_Click(Object sender, EventArgs e)
+		{
+			TEditorTab tab = Panel1.PageControl.SelectedTab as TEditorTab;
+			if (tab != null)
+			{
+				TScriptEngine.AcceptCode(tab.DocPath, tab.SaveCode);
+			}
+		}
+
+		void MenuCompile_Click(Object sender, EventArgs e)
+		{
+			TEditorTab tab = Panel1.PageControl.SelectedTab as TEditorTab;
+			if (tab != null)
+			{
+				TScriptEngine.BuildAssembly(tab.DocPath, tab.SaveCode);
+			}
+		}
+
+		/// <summary>
+		/// d0 to d15 show the registered compiled scripts by file name; unused items are hidden.
+		/// </summary>
+		void UpdateCompiledItems()
+		{
+			for (int i = 0; i < 16; i++)
+			{
+				MenuItem item = MenuCompiledParent.MenuItems[i];
+				item.Visible = !string.IsNullOrEmpty(FCompiledList[i]);
+				if (item.Visible)
+				{
+					item.Text = "&" + i.ToString("X") + " " + Path.GetFileNameWithoutExtension(FCompiledList[i]);
+				}
+			}
+		}
+
+		void MenuRegCompiled_Click(Object sender, EventArgs e)
+		{
+			EditorDialogs.CompiledForm form = new EditorDialogs.CompiledForm();
+			try
+			{
+				form.PathNames = FCompiledList;
+				if (form.ShowDialog(this) == DialogResult.OK)
+				{
+					string[] names = form.PathNames;
+					for (int i = 0; i < 16; i++)
+					{
+						FCompiledList[i] = names[i] ?? "";
+					}
+					UpdateCompiledItems();
+					AppWriteINI();
+				}
+			}
+			finally
+			{
+				form.Dispose();
+			}
+		}
+
+		void MenuCompiledItem_Click(Object sender, EventArgs e)
+		{
+			AcceptCompiled(FCompiledList[((MenuItem)sender).Index]);
 		}
 		#endregion
 	}

@@ -73,6 +73,7 @@ namespace MainForm
 			{
 				FEngine.Close();
 			}
+			FCommandObject.Dispose();
 			Prinelor.ScriptCount--;
 		}
 
