@@ -113,9 +113,20 @@ namespace EditorDialogs
 		}
 		#endregion
 
+		/// <summary>
+		/// 編集するショートカットキー。グリッドがそのフィールドを一つずつ表示します。
+		/// </summary>
+		public TShortCuts ShortCuts
+		{
+			get { return (TShortCuts)this.propertyGrid1.Target; }
+			set { this.propertyGrid1.Target = value; }
+		}
+
         private void button_Default_Click(object sender, System.EventArgs e)
 		{
-
+			TShortCuts keys = ShortCuts;
+			keys.ResetDefault();
+			ShortCuts = keys;
 		}
 
 		private void button_OK_Click(object sender, System.EventArgs e)

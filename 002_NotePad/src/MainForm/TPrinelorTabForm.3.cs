@@ -955,6 +955,134 @@ namespace MainForm
 		{
 			AcceptCompiled(FCompiledList[((MenuItem)sender).Index]);
 		}
+
+		void MenuOption_Click(Object sender, EventArgs e)
+		{
+			EditorDialogs.OptionForm form = new EditorDialogs.OptionForm();
+			try
+			{
+				EditorDialogs.Classes.PropertyGrid_BaseColor grid = form.BaseColor;
+				grid.ColorFore = Prinelor.Options.ForeColor;
+				grid.ColorBack = Prinelor.Options.BackColor;
+				grid.ColorSelFore = Prinelor.Options.SelectForeColor;
+				grid.ColorSelBack = Prinelor.Options.SelectBackColor;
+				grid.ColorRuler = Prinelor.Options.RulerColor;
+				grid.ColorLeftBar = Prinelor.Options.LeftBarColor;
+				grid.ColorCaretLine = Prinelor.Options.CaretLineColor;
+				grid.ColorSBSpace = Prinelor.Options.SBSpaceColor;
+				grid.ColorDBSpace = Prinelor.Options.DBSpaceColor;
+				grid.ColorTab = Prinelor.Options.TabColor;
+				grid.ColorEOF = Prinelor.Options.EOFColor;
+				grid.ColorLineEnd = Prinelor.Options.LineEndColor;
+				grid.ColorWrap = Prinelor.Options.WrapColor;
+				grid.ColorWrapLine = Prinelor.Options.WrapLineColor;
+				CopyHighlight(grid, true);
+				form.FileExt.FileExts = new string[] { NotePad.TNotePad.ModeHtml.FileExts, NotePad.TNotePad.ModeCSharp.FileExts,
+					NotePad.TNotePad.ModeDelphi.FileExts, NotePad.TNotePad.ModeJScript.FileExts };
+				if (form.ShowDialog(this) == DialogResult.OK)
+				{
+					Prinelor.Options.ForeColor = grid.ColorFore;
+					Prinelor.Options.BackColor = grid.ColorBack;
+					Prinelor.Options.SelectForeColor = grid.ColorSelFore;
+					Prinelor.Options.SelectBackColor = grid.ColorSelBack;
+					Prinelor.Options.RulerColor = grid.ColorRuler;
+					Prinelor.Options.LeftBarColor = grid.ColorLeftBar;
+					Prinelor.Options.CaretLineColor = grid.ColorCaretLine;
+					Prinelor.Options.SBSpaceColor = grid.ColorSBSpace;
+					Prinelor.Options.DBSpaceColor = grid.ColorDBSpace;
+					Prinelor.Options.TabColor = grid.ColorTab;
+					Prinelor.Options.EOFColor = grid.ColorEOF;
+					Prinelor.Options.LineEndColor = grid.ColorLineEnd;
+					Prinelor.Options.WrapColor = grid.ColorWrap;
+					Prinelor.Options.WrapLineColor = grid.ColorWrapLine;
+					CopyHighlight(grid, false);
+					string[] exts = form.FileExt.FileExts;
+					NotePad.TNotePad.ModeHtml.FileExts = exts[0];
+					NotePad.TNotePad.ModeCSharp.FileExts = exts[1];
+					NotePad.TNotePad.ModeDelphi.FileExts = exts[2];
+					NotePad.TNotePad.ModeJScript.FileExts = exts[3];
+					SetAllEditorMode();
+					Prinelor.InvalidateEditor();
+					AppWriteINI();
+				}
+			}
+			finally
+			{
+				form.Dispose();
+			}
+		}
+
+		/// <summary>
+		/// Copies each highlight colour (ColorX) and style (StyleX) of TNotepadFonts to the grid's
+		/// property of the same name, or back from it.
+		/// </summary>
+		void CopyHighlight(EditorDialogs.Classes.PropertyGrid_BaseColor grid, bool toGrid)
+		{
+			foreach (System.Reflection.PropertyInfo gridProperty in grid.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
+			{
+				System.Reflection.PropertyInfo color = typeof(NotePad.TNotepadFonts).GetProperty(gridProperty.Name);
+				System.Reflection.FieldInfo style = typeof(NotePad.TNotepadFonts).GetField(gridProperty.Name);
+				if (color != null)
+				{
+					if (toGrid) gridProperty.SetValue(grid, color.GetValue(null)); else color.SetValue(null, gridProperty.GetValue(grid));
+				}
+				else if (style != null)
+				{
+					if (toGrid) gridProperty.SetValue(grid, style.GetValue(null)); else style.SetValue(null, gridProperty.GetValue(grid));
+				}
+			}
+		}
+
+		void MenuShortCutDialog_Click(Object sender, EventArgs e)
+		{
+			EditorDialogs.ShortCutForm form = new EditorDialogs.ShortCutForm();
+			try
+			{
+				form.ShortCuts = GetShortCuts();
+				if (form.ShowDialog(this) == DialogResult.OK)
+				{
+					SetShortCuts(form.ShortCuts);
+					AppWriteINI();
+				}
+			}
+			finally
+			{
+				form.Dispose();
+			}
+		}
+
+		/// <summary>
+		/// Opens a text file shipped beside the executable in a tab.
+		/// </summary>
+		void OpenShippedText(string fileName)
+		{
+			AcceptFile(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), fileName), EncodingOperation.TFileCode.fcNONE);
+		}
+
+		void MenuReadme_Click(Object sender, EventArgs e)
+		{
+			OpenShippedText("Readme.txt");
+		}
+
+		void menuChangeHist_Click(Object sender, EventArgs e)
+		{
+			OpenShippedText("History.txt");
+		}
+
+		void MenuAbout_Click(Object sender, EventArgs e)
+		{
+			MessageBox.Show(Prinelor.AppName + "\r\nVersion " + Application.ProductVersion, Prinelor.AppName);
+		}
+
+		void menuAdMenuReg_Click(Object sender, EventArgs e)
+		{
+			MessageBox.Show(AdMenuGy.AdMenu.UpdateRegister(false) ? "エクスプローラのメニューに登録しました。" : "エクスプローラのメニューに登録できませんでした。", Prinelor.AppName);
+		}
+
+		void menuAdMenuUnReg_Click(Object sender, EventArgs e)
+		{
+			MessageBox.Show(AdMenuGy.AdMenu.UpdateRegister(true) ? "エクスプローラのメニューから解除しました。" : "エクスプローラのメニューから解除できませんでした。", Prinelor.AppName);
+		}
 		#endregion
 	}
 }
