@@ -110,7 +110,7 @@ namespace Tests
 			MenuItem item = new MenuItem("保存(&S)");
 			Assert.Equal("", TMenuIcon.GetMenuShortCut(item));
 			item.Shortcut = Shortcut.CtrlS;
-			Assert.Equal("Ctrl+S", TMenuIcon.GetMenuShortCut(item));
+			Assert.Equal("\tCtrl+S", TMenuIcon.GetMenuShortCut(item));
 		}
 
 		[Fact]

@@ -198,13 +198,14 @@ namespace Extenders
 			return bmp1;
 		}
 		/// <summary>
-		/// The item's shortcut as text, "" when it has none.
+		/// The item's shortcut as text after a tab (menu text puts the key after one), "" when it has
+		/// none.
 		/// </summary>
 		internal static string GetMenuShortCut( MenuItem sender ) {
 			if( sender.Shortcut == Shortcut.None || !sender.ShowShortcut ) {
 				return "";
 			}
-			return TypeDescriptor.GetConverter( typeof( Keys ) ).ConvertToString( (Keys)sender.Shortcut );
+			return "\t" + TypeDescriptor.GetConverter( typeof( Keys ) ).ConvertToString( (Keys)sender.Shortcut );
 		}
 
 		internal static string GetMenuText( MenuItem sender ) {
