@@ -115,7 +115,8 @@ namespace CustomControls
             base.OnMouseMove(e);
             if (FDDTab != null && e.Button == MouseButtons.Left)
             {
-                object tab = FDDTab;
+                // Offered as a TabPage whatever page class it is, so the drop side finds it.
+                DataObject tab = new DataObject(typeof(TabPage).FullName, FDDTab);
                 FDDTab = null;
                 DoDragDrop(tab, DragDropEffects.Move);
                 return;
