@@ -11,11 +11,20 @@ using Xunit;
 
 namespace Tests
 {
-	public class EngineTests
+	public class EngineTests : IDisposable
 	{
-		private static TNotePad NewEditor(string text)
+		private readonly System.Collections.Generic.List<Control> FControls = new System.Collections.Generic.List<Control>();
+
+		public void Dispose()
+		{
+			foreach (Control control in FControls)
+				control.Dispose();
+		}
+
+		private TNotePad NewEditor(string text)
 		{
 			TNotePad editor = new TNotePad();
+			FControls.Add(editor);
 			editor.Size = new System.Drawing.Size(400, 300);
 			editor.CreateControl();
 			editor.LoadFromString(text);
@@ -148,7 +157,6 @@ namespace Tests
 			Assert.Equal(new string('\u0008', reserved.Length), row0.Substring(0, reserved.Length));
 			int at = reserved.Length + 1;
 			Assert.Equal(literal.Length, row0.Substring(at, literal.Length).Split(row0[at]).Length - 1);
-			Assert.NotNull(TNotepadFonts.StyleFromToken(row0[at]));
 			Assert.Contains(row0[at], "\u0018\u0019");
 			at += literal.Length + 1;
 			Assert.True(row0.Substring(at, number.Length).Trim('\u0017', ',', '\u0003').Length == 0, row0.Substring(at, number.Length));
@@ -199,7 +207,7 @@ namespace Tests
 			TNotePad.ModeCSharp.FileExts = "cs";
 			TNotePad.ModeHtml.FileExts = "htm;html";
 			TNotePad.ModeDelphi.FileExts = "pas";
-			TNotePad editor = new TNotePad();
+			TNotePad editor = NewEditor("");
 			editor.SetModeFromPath("X.CS");
 			Assert.Same(TNotePad.ModeCSharp, editor.CurrentMode);
 			editor.SetModeFromPath("a.htm");

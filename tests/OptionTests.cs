@@ -26,7 +26,7 @@ namespace Tests
 				timer.Interval = 200;
 				timer.Tick += delegate {
 					foreach (Form open in Application.OpenForms) {
-						if (open is T) {
+						if (open is T && open.Modal) {
 							answer((T)open);
 							break;
 						}

@@ -8,13 +8,24 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>Scripts run through TScriptEngine as the script menu runs them.</summary>
-	public class ScriptTests
+	public class ScriptTests : System.IDisposable
 	{
 		private static TNotePad Document(string text)
 		{
 			TNotePad editor = MainFormTests.NewMainForm().GetActiveEditor();
 			editor.LoadFromString(text);
 			return editor;
+		}
+
+		public ScriptTests()
+		{
+			Prinelor.FPrinelorTabForm = null;
+		}
+
+		public void Dispose()
+		{
+			if (Prinelor.FPrinelorTabForm != null)
+				Prinelor.FPrinelorTabForm.Dispose();
 		}
 
 		private static string Script(string name, string code)
