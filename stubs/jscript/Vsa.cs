@@ -165,7 +165,6 @@ namespace Microsoft.JScript.Vsa
 	public class VsaEngine : IVsaEngine
 	{
 		private TVsaItems FItems = new TVsaItems();
-		private bool FCompiled;
 
 		public VsaEngine(bool fast)
 		{
@@ -181,7 +180,6 @@ namespace Microsoft.JScript.Vsa
 		public void InitNew()
 		{
 			FItems.List.Clear();
-			FCompiled = false;
 		}
 
 		/// <summary>The code of every code item, in the order they were made.</summary>
@@ -199,7 +197,7 @@ namespace Microsoft.JScript.Vsa
 		/// <summary>Parses every code item; each syntax error goes to the site.</summary>
 		public bool Compile()
 		{
-			FCompiled = true;
+			bool compiled = true;
 			foreach (TVsaItem item in FItems.List) {
 				if (item.ItemType != VsaItemType.Code)
 					continue;
@@ -211,12 +209,12 @@ namespace Microsoft.JScript.Vsa
 					error.StartColumn = e.Column + 1;
 					error.Description = e.Description;
 					error.Severity = 0;
-					FCompiled = false;
+					compiled = false;
 					if (Site == null || !Site.OnCompilerError(error))
 						return false;
 				}
 			}
-			return FCompiled;
+			return compiled;
 		}
 
 		/// <summary>The names of the items of one kind, one a line.</summary>
