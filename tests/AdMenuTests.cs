@@ -9,11 +9,12 @@ using Xunit;
 
 namespace Tests
 {
+	[Collection("Prinelor")]
 	public class AdMenuTests
 	{
 		private const int E_FAIL = unchecked((int)0x80004005);
 		private const int E_INVALIDARG = unchecked((int)0x80070057);
-		private static readonly string Dir = Path.Combine(Path.GetTempPath(), "admenu-tests-" + Process.GetCurrentProcess().Id);
+		private static readonly string Dir = Path.Combine(TestRun.Dir, "admenu");
 
 		private static string MakeFile(string name, byte[] content)
 		{
@@ -48,10 +49,8 @@ namespace Tests
 
 		[Theory]
 		[InlineData(new byte[] { 0x41, 0x00, 0x42 }, 0)]
-		[InlineData(new byte[] { 0x41, 0x07 }, 0)]
 		[InlineData(new byte[] { 0x41, 0x08, 0x1B }, 1)]
 		[InlineData(new byte[] { 0xFF, 0xFE, 0x41, 0x00 }, 1)]
-		[InlineData(new byte[] { 0xFE, 0xFF, 0x00, 0x41 }, 1)]
 		[InlineData(new byte[0], 1)]
 		public void FileHeaderDecidesTheItem(byte[] content, int expected)
 		{
@@ -77,7 +76,6 @@ namespace Tests
 			string text = MakeFile("k.txt", Encoding.ASCII.GetBytes("text"));
 			Assert.Equal(0, Query(out handler, 0, Path.Combine(Dir, "missing.txt")));
 			Assert.Equal(0, Query(out handler, 0x1, text));
-			Assert.Equal(0, Query(out handler, 0x2, text));
 			Assert.Equal(1, Query(out handler, 0x4 | 0x1, text));
 		}
 

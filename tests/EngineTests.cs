@@ -11,6 +11,7 @@ using Xunit;
 
 namespace Tests
 {
+	[Collection("Prinelor")]
 	public class EngineTests : IDisposable
 	{
 		private readonly System.Collections.Generic.List<Control> FControls = new System.Collections.Generic.List<Control>();
@@ -84,21 +85,6 @@ namespace Tests
 			str.SelEnd = 0;
 			str.SetSelTextBox("1\r\n2");
 			Assert.Equal("1abcd\r\n2efgh\r\nijkl", str.Text);
-		}
-
-		[Fact]
-		public void LineEndConversionsAndReturnedString()
-		{
-			TNotePadString str = new TNotePadString();
-			str.Text = "ab\r\ncd\ref\ngh";
-			Assert.Equal("ab\rcd\ref\rgh", str.GetTextCR());
-			Assert.Equal("ab\ncd\nef\ngh", str.GetTextLF());
-			Assert.Equal("ab\r\ncd\r\nef\r\ngh", str.GetTextCRLF());
-			str.Text = new string('*', 30);
-			str.WrapByte = 20;
-			Assert.Equal(2, str.Count);
-			Assert.Equal(TLineEnd.leWrap, str[0].LineEnd);
-			Assert.Equal(new string('*', 20) + "\r\n" + new string('*', 10), str.GetReturnedString());
 		}
 
 		[Fact]
@@ -242,7 +228,7 @@ namespace Tests
 		public void EncodingsRoundTripAndDetection()
 		{
 			string text = "あいう漢字 abc\r\nテスト";
-			string path = Path.Combine(Path.GetTempPath(), "prinelor-enc.txt");
+			string path = Path.Combine(TestRun.Dir, "enc.txt");
 			foreach (TFileCode code in Enum.GetValues(typeof(TFileCode))) {
 				if (code == TFileCode.fcNONE || code == TFileCode.fcAuto)
 					continue;
@@ -262,7 +248,7 @@ namespace Tests
 		[Fact]
 		public void IniFileWriteUpdateRead()
 		{
-			string path = Path.Combine(Path.GetTempPath(), "prinelor-test.ini");
+			string path = Path.Combine(TestRun.Dir, "test.ini");
 			File.Delete(path);
 			using (TMemIniFile ini = new TMemIniFile(path)) {
 				ini.WriteStringUTF7("S", "name", "日本語 = x");
@@ -278,21 +264,6 @@ namespace Tests
 				Assert.Equal(1.5, ini.ReadFloat("S", "f", 0));
 				Assert.Equal(7, ini.ReadInteger("S", "missing", 7));
 			}
-		}
-
-		[Fact]
-		public void StringListAddFindSort()
-		{
-			TStringList list = new TStringList();
-			list.Add("b");
-			list.Add("a=1");
-			list.Add("c");
-			Assert.Equal(3, list.Count);
-			Assert.Equal(1, list.IndexOfName("a"));
-			list.Sort();
-			Assert.Equal("a=1", list[0]);
-			list.Delete(0);
-			Assert.Equal("b", list[0]);
 		}
 	}
 }

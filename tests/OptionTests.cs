@@ -12,40 +12,28 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>Options, shortcut keys and the Explorer menu items of the main window.</summary>
-	public class OptionTests
+	[Collection("Prinelor")]
+	public class OptionTests : FormTest
 	{
 		private static MenuItem Item(TPrinelorTabForm form, string name)
 		{
-			return (MenuItem)typeof(TPrinelorTabForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+			return TestRun.Item(form, name);
 		}
 
-		/// <summary>Clicks item while a timer hands the dialog of type T to answer.</summary>
 		private static void AnswerDialog<T>(MenuItem item, Action<T> answer) where T : Form
 		{
-			using (Timer timer = new Timer()) {
-				timer.Interval = 200;
-				timer.Tick += delegate {
-					foreach (Form open in Application.OpenForms) {
-						if (open is T && open.Modal) {
-							answer((T)open);
-							break;
-						}
-					}
-				};
-				timer.Start();
-				item.PerformClick();
-			}
+			TestRun.Answer<T>(item.PerformClick, answer);
 		}
 
 		private static TMemIniFile ProgramIni()
 		{
-			return new TMemIniFile(Path.ChangeExtension(Application.ExecutablePath, ".ini"));
+			return new TMemIniFile(TestRun.ProgramIni);
 		}
 
 		[Fact]
 		public void OptionsGoBackToTheEditorsAndTheIni()
 		{
-			TPrinelorTabForm form = MainFormTests.NewMainForm();
+			TPrinelorTabForm form = TestRun.NewMainForm();
 			string csharp = TNotePad.ModeCSharp.FileExts;
 			AnswerDialog<OptionForm>(Item(form, "MenuOption"), delegate(OptionForm dialog) {
 				dialog.BaseColor.ColorFore = Color.FromArgb(255, 1, 2, 3);
@@ -79,7 +67,7 @@ namespace Tests
 		[Fact]
 		public void ChangedShortcutSurvivesARestartAndDefaultRestoresIt()
 		{
-			TPrinelorTabForm form = MainFormTests.NewMainForm();
+			TPrinelorTabForm form = TestRun.NewMainForm();
 			AnswerDialog<ShortCutForm>(Item(form, "MenuShortCutDialog"), delegate(ShortCutForm dialog) {
 				TShortCuts keys = dialog.ShortCuts;
 				keys.GoLine = Shortcut.F9;
@@ -89,8 +77,7 @@ namespace Tests
 			Assert.Equal(Shortcut.F9, Item(form, "MenuGoLine").Shortcut);
 			form.Dispose();
 
-			Prinelor.INI = ProgramIni();
-			form = new TPrinelorTabForm();
+			form = TestRun.NewMainForm(false, true);
 			Assert.Equal(Shortcut.F9, Item(form, "MenuGoLine").Shortcut);
 			AnswerDialog<ShortCutForm>(Item(form, "MenuShortCutDialog"), delegate(ShortCutForm dialog) {
 				foreach (Control control in dialog.Controls)
@@ -108,11 +95,10 @@ namespace Tests
 		[Fact]
 		public void ExplorerMenuItemReportsTheRegistration()
 		{
-			TPrinelorTabForm form = MainFormTests.NewMainForm();
+			TPrinelorTabForm form = TestRun.NewMainForm();
 			string shown = null;
 			AnswerDialog<Form>(Item(form, "menuAdMenuReg"), delegate(Form box) {
-				FieldInfo text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-				shown = (string)text.GetValue(box);
+				shown = TestRun.BoxText(box);
 				box.Close();
 			});
 			// Mono does not implement RegistrationServices, so registering fails here.

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Windows.Forms;
+using EditorDialogs;
 using EncodingOperation;
 using MainForm;
 using NotePad;
@@ -7,83 +8,98 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Scripts run through TScriptEngine as the script menu runs them.</summary>
-	public class ScriptTests : System.IDisposable
+	/// <summary>Scripts run from the script menu and through TScriptEngine.</summary>
+	[Collection("Prinelor")]
+	public class ScriptTests : FormTest
 	{
-		private static TNotePad Document(string text)
+		private static TNotePad Document(TPrinelorTabForm form, string text)
 		{
-			TNotePad editor = MainFormTests.NewMainForm().GetActiveEditor();
+			TNotePad editor = form.GetActiveEditor();
 			editor.LoadFromString(text);
 			return editor;
 		}
 
-		public ScriptTests()
+		[Fact]
+		public void OpenedScriptRunsAndBecomesRecentScript0()
 		{
-			Prinelor.FPrinelorTabForm = null;
-		}
-
-		public void Dispose()
-		{
-			if (Prinelor.FPrinelorTabForm != null)
-				Prinelor.FPrinelorTabForm.Dispose();
-		}
-
-		private static string Script(string name, string code)
-		{
-			return MainFormTests.MakeFile(name, code);
+			TPrinelorTabForm form = TestRun.NewMainForm(true);
+			TNotePad editor = Document(form, "abc def");
+			editor.Select(4, 3);
+			string script = TestRun.MakeFile("sel.js", "Document.SelectedText = '[' + Document.SelectedText.toUpperCase() + ']'; Document.Text = Document.Text + '!';");
+			MainFormTests.Choose(TestRun.Item(form, "MenuOpenScript"), script, "自動選択");
+			Assert.Equal("abc [DEF]!", editor.Text);
+			MenuItem recent = TestRun.Item(form, "MenuMacroParent");
+			TestRun.Popup(recent);
+			Assert.Equal("&0 " + script, recent.MenuItems[0].Text);
+			editor.Select(0, 3);
+			recent.MenuItems[0].PerformClick();
+			Assert.Equal("[ABC] [DEF]!!", editor.Text);
+			Assert.Equal(0, Prinelor.ScriptCount);
 		}
 
 		[Fact]
-		public void ScriptsChangeTheDocument()
+		public void RunThisScriptRunsTheDocumentItself()
 		{
-			TNotePad editor = Document("abc def");
-			TScriptEngine.AcceptCode(Script("set.js", "Document.Text = Document.Text + '!';"), TFileCode.fcNONE);
-			Assert.Equal("abc def!", editor.Text);
-			editor.Select(4, 3);
-			TScriptEngine.AcceptCode(Script("sel.js", "document.SelectedText = '[' + Document.SelectedText.toUpperCase() + ']';"), TFileCode.fcNONE);
-			Assert.Equal("abc [DEF]!", editor.Text);
+			TPrinelorTabForm form = TestRun.NewMainForm();
+			form.AcceptFile(TestRun.MakeFile("this.js", "Document.Text = 'ran ' + Document.Text.length;"), TFileCode.fcNONE);
+			TestRun.Item(form, "MenuScriptRunThis").PerformClick();
+			Assert.Equal("ran 46", form.GetActiveEditor().Text);
+		}
+
+		[Fact]
+		public void CompiledScriptIsWrittenAndRunsFromTheMenuAsD0()
+		{
+			string dll = Path.Combine(TestRun.ExeDir, "JScript.tocompile.dll");
+			File.Delete(dll);
+			TPrinelorTabForm form = TestRun.NewMainForm();
+			form.AcceptFile(TestRun.MakeFile("tocompile.js", "Document.Text = Document.Text.length + ':' + Document.Text;"), TFileCode.fcNONE);
+			string shown = null;
+			TestRun.Answer<Form>(() => TestRun.Item(form, "MenuCompile").PerformClick(), delegate(Form box) {
+				shown = TestRun.BoxText(box);
+				box.Close();
+			});
+			Assert.True(File.Exists(dll));
+			Assert.StartsWith("コンパイル完了", shown);
+			TNotePad editor = Document(form, "compiled");
+			TestRun.Answer<CompiledForm>(() => TestRun.Item(form, "MenuRegCompiled").PerformClick(), delegate(CompiledForm dialog) {
+				string[] names = dialog.PathNames;
+				names[0] = dll;
+				dialog.PathNames = names;
+				dialog.DialogResult = DialogResult.OK;
+			});
+			MenuItem d0 = TestRun.Item(form, "MenuCompiledParent").MenuItems[0];
+			Assert.True(d0.Visible);
+			Assert.Equal("&0 JScript.tocompile", d0.Text);
+			d0.PerformClick();
+			Assert.Equal("8:compiled", editor.Text);
 			Assert.Equal(0, Prinelor.ScriptCount);
 		}
 
 		[Fact]
 		public void ScriptWithASyntaxErrorRunsNothing()
 		{
-			TNotePad editor = Document("keep");
-			EngineTests.CloseMessageBoxes(delegate {
-				TScriptEngine.AcceptCode(Script("bad.js", "Document.Text = 'x';\nvar = ;"), TFileCode.fcNONE);
-				return 0;
+			TPrinelorTabForm form = TestRun.NewMainForm();
+			TNotePad editor = Document(form, "keep");
+			string shown = null;
+			TestRun.Answer<Form>(() => TScriptEngine.AcceptCode(TestRun.MakeFile("bad.js", "Document.Text = 'x';\nvar = ;"), TFileCode.fcNONE), delegate(Form box) {
+				shown = TestRun.BoxText(box);
+				box.Close();
 			});
 			Assert.Equal("keep", editor.Text);
-			Assert.Equal(0, Prinelor.ScriptCount);
-		}
-
-		[Fact]
-		public void CompiledScriptRunsFromItsDll()
-		{
-			TNotePad editor = Document("compiled");
-			string script = Script("tocompile.js", "Document.Text = Document.Text.length + ':' + Document.Text;");
-			EngineTests.CloseMessageBoxes(delegate {
-				TScriptEngine.BuildAssembly(script, TFileCode.fcNONE);
-				return 0;
-			});
-			string dll = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "JScript.tocompile.dll");
-			Assert.True(File.Exists(dll));
-			Assert.Equal("compiled", editor.Text);
-			TScriptEngine.AcceptAssembly(dll, "JScript.tocompile");
-			Assert.Equal("8:compiled", editor.Text);
+			Assert.StartsWith("エラー(2,", shown);
 			Assert.Equal(0, Prinelor.ScriptCount);
 		}
 
 		[Fact]
 		public void ScriptObjectsShowDialogsAndControls()
 		{
-			TNotePad editor = Document("");
+			TNotePad editor = Document(TestRun.NewMainForm(), "");
 			bool shown = false;
 			using (Timer timer = new Timer()) {
 				timer.Interval = 200;
 				timer.Tick += delegate {
 					foreach (Form open in Application.OpenForms) {
-						if (open is EditorDialogs.InputForm) {
+						if (open is InputForm) {
 							open.ActiveControl.Text = "answer";
 							open.DialogResult = DialogResult.OK;
 							break;
@@ -92,7 +108,7 @@ namespace Tests
 					}
 				};
 				timer.Start();
-				TScriptEngine.AcceptCode(Script("objects.js",
+				TScriptEngine.AcceptCode(TestRun.MakeFile("objects.js",
 					"var f = Command.NewControlOf(System.Windows.Forms.Form); f.Text = 'made'; f.Show();\n" +
 					"Document.Text = Dialog.Input('?');"), TFileCode.fcNONE);
 			}
@@ -106,11 +122,11 @@ namespace Tests
 		[Fact]
 		public void ARunningScriptBlocksAnother()
 		{
-			TNotePad editor = Document("");
-			TScriptEngine.AcceptCode(Script("outer.js", "Document.Text = 'outer';"), TFileCode.fcNONE);
+			TNotePad editor = Document(TestRun.NewMainForm(), "");
+			TScriptEngine.AcceptCode(TestRun.MakeFile("outer.js", "Document.Text = 'outer';"), TFileCode.fcNONE);
 			Prinelor.ScriptCount++;
 			try {
-				TScriptEngine.AcceptCode(Script("inner.js", "Document.Text = 'inner';"), TFileCode.fcNONE);
+				TScriptEngine.AcceptCode(TestRun.MakeFile("inner.js", "Document.Text = 'inner';"), TFileCode.fcNONE);
 			} finally {
 				Prinelor.ScriptCount--;
 			}

@@ -7,11 +7,6 @@ int32_t ImmReleaseContext(uint64_t hWnd, int32_t hImc) { (void)hWnd; (void)hImc;
 int32_t ImmSetCompositionFont(int32_t hImc, void *lf) { (void)hImc; (void)lf; return 0; }
 int32_t ImmGetCompositionWindow(int32_t hImc, void *cf) { (void)hImc; (void)cf; return 0; }
 int32_t ImmSetCompositionWindow(int32_t hImc, void *cf) { (void)hImc; (void)cf; return 0; }
-int32_t ImmSetCompositionString(int32_t hImc, uint32_t dwIndex, void *lpComp, uint32_t dwCompLen, void *lpRead, uint32_t dwReadLen)
-{
-	(void)hImc; (void)dwIndex; (void)lpComp; (void)dwCompLen; (void)lpRead; (void)dwReadLen;
-	return 0;
-}
 int32_t ImmConfigureIME(uint32_t hKl, uint64_t hWnd, uint32_t dwMode, void *lpData)
 {
 	(void)hKl; (void)hWnd; (void)dwMode; (void)lpData;

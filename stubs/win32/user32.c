@@ -4,7 +4,9 @@
 #include <stdlib.h>
 #include <string.h>
 #include <pthread.h>
+#include <unistd.h>
 #include <X11/Xlib.h>
+#include <X11/Xutil.h>
 #include <X11/extensions/Xfixes.h>
 
 #define MF_BYPOSITION 0x400
@@ -187,7 +189,7 @@ int32_t ReleaseDC(uint64_t hWnd, uint32_t hDC)
 	return 1;
 }
 
-/* ---- clipboard viewer: WM_DRAWCLIPBOARD at once and whenever CLIPBOARD changes owner ---- */
+/* ---- clipboard viewer: WM_DRAWCLIPBOARD at once and whenever CLIPBOARD gets an owner ---- */
 #define WM_DRAWCLIPBOARD 0x308
 
 static volatile uint64_t viewer;
@@ -208,7 +210,9 @@ static void *watch_clipboard(void *arg)
 	while (viewer == hwnd) {
 		XEvent ev;
 		XNextEvent(dpy, &ev);
-		if (ev.type == event_base + XFixesSelectionNotify && viewer == hwnd)
+		/* One copy first clears the owner, then sets it: only an owner brings new content. */
+		if (ev.type == event_base + XFixesSelectionNotify && viewer == hwnd
+			&& ((XFixesSelectionNotifyEvent *)&ev)->owner != None)
 			post_message(dpy, hwnd, WM_DRAWCLIPBOARD, 0, 0);
 	}
 	XCloseDisplay(dpy);
@@ -235,52 +239,117 @@ int32_t ChangeClipboardChain(uint64_t hWndRemove, uint64_t hWndNewNext)
 	return 1;
 }
 
-/* ---- caret: its state only, nothing is drawn ---- */
+/* ---- caret: drawn by a thread of its own, blinking, in the window that created it ---- */
 static struct { uint64_t hwnd; int created, x, y, width, height, hidden; } caret;
+/* The rectangle last drawn (width 0: none), which X is asked to repaint once it goes. */
+static struct { uint64_t hwnd; int x, y, width, height; } drawn;
+static int blink_ticks;
+static pthread_mutex_t caret_lock = PTHREAD_MUTEX_INITIALIZER;
+static Display *caret_dpy;
+static XErrorHandler other_errors;
+
+/* A window closed while its caret was shown is no error for the program. */
+static int caret_error(Display *dpy, XErrorEvent *error)
+{
+	return dpy == caret_dpy ? 0 : other_errors(dpy, error);
+}
+
+/* The caret's colour inverts the window's pixel where it starts, as the Windows caret inverts. */
+static void set_caret_colour(GC gc)
+{
+	XImage *image = XGetImage(caret_dpy, (Window)caret.hwnd, caret.x, caret.y, 1, 1, AllPlanes, ZPixmap);
+	unsigned long pixel = 0;
+	if (image != NULL) {
+		pixel = XGetPixel(image, 0, 0);
+		XDestroyImage(image);
+	}
+	XSetForeground(caret_dpy, gc, ~pixel & 0xFFFFFF);
+}
+
+/* Every 50 ms: takes away the caret where it is no longer, and draws it while shown and in the
+   visible half of its blink (550 ms each), again each time, as the window's own paint covers it. */
+static void *blink_caret(void *arg)
+{
+	(void)arg;
+	GC gc = XCreateGC(caret_dpy, DefaultRootWindow(caret_dpy), 0, NULL);
+	for (;;) {
+		pthread_mutex_lock(&caret_lock);
+		int visible = caret.created && !caret.hidden && blink_ticks++ % 22 < 11;
+		int width = caret.width > 0 ? caret.width : 2;
+		if (drawn.width > 0 && (!visible || drawn.hwnd != caret.hwnd || drawn.x != caret.x || drawn.y != caret.y)) {
+			XClearArea(caret_dpy, (Window)drawn.hwnd, drawn.x, drawn.y, drawn.width, drawn.height, True);
+			drawn.width = 0;
+		}
+		if (visible) {
+			if (drawn.width == 0)
+				set_caret_colour(gc);
+			XFillRectangle(caret_dpy, (Window)caret.hwnd, gc, caret.x, caret.y, width, caret.height);
+			drawn.hwnd = caret.hwnd; drawn.x = caret.x; drawn.y = caret.y;
+			drawn.width = width; drawn.height = caret.height;
+		}
+		pthread_mutex_unlock(&caret_lock);
+		XFlush(caret_dpy);
+		usleep(50000);
+	}
+	return NULL;
+}
 
 int32_t CreateCaret(uint64_t hWnd, uint32_t hBitmap, int32_t nWidth, int32_t nHeight)
 {
 	(void)hBitmap;
+	pthread_mutex_lock(&caret_lock);
+	if (caret_dpy == NULL && (caret_dpy = XOpenDisplay(NULL)) != NULL) {
+		pthread_t thread;
+		other_errors = XSetErrorHandler(caret_error);
+		if (pthread_create(&thread, NULL, blink_caret, NULL) == 0)
+			pthread_detach(thread);
+	}
 	caret.hwnd = hWnd; caret.created = 1; caret.width = nWidth; caret.height = nHeight; caret.hidden = 1;
+	pthread_mutex_unlock(&caret_lock);
 	return 1;
 }
 
 int32_t DestroyCaret(void)
 {
+	pthread_mutex_lock(&caret_lock);
 	int was = caret.created;
 	caret.created = 0;
+	pthread_mutex_unlock(&caret_lock);
 	return was;
 }
 
+/* A move starts the blink with the caret shown. */
 int32_t SetCaretPos(int32_t X, int32_t Y)
 {
+	pthread_mutex_lock(&caret_lock);
+	if (caret.x != X || caret.y != Y)
+		blink_ticks = 0;
 	caret.x = X; caret.y = Y;
+	pthread_mutex_unlock(&caret_lock);
 	return caret.created;
 }
 
-int32_t GetCaretPos(int32_t *lpPoint)
+static int32_t set_hidden(uint64_t hWnd, int hidden)
 {
-	lpPoint[0] = caret.x; lpPoint[1] = caret.y;
-	return caret.created;
+	pthread_mutex_lock(&caret_lock);
+	int done = caret.created && (hWnd == 0 || hWnd == caret.hwnd);
+	if (done)
+		caret.hidden = hidden;
+	pthread_mutex_unlock(&caret_lock);
+	return done;
 }
 
 int32_t ShowCaret(uint64_t hWnd)
 {
-	if (!caret.created || (hWnd != 0 && hWnd != caret.hwnd))
-		return 0;
-	caret.hidden = 0;
-	return 1;
+	return set_hidden(hWnd, 0);
 }
 
 int32_t HideCaret(uint64_t hWnd)
 {
-	if (!caret.created || (hWnd != 0 && hWnd != caret.hwnd))
-		return 0;
-	caret.hidden = 1;
-	return 1;
+	return set_hidden(hWnd, 1);
 }
 
-/* ---- scroll bars: each window's SCROLLINFO per bar, nothing is drawn ---- */
+/* ---- scroll bars: SetScrollInfo keeps each window's SCROLLINFO per bar, nothing is drawn ---- */
 typedef struct {
 	uint32_t cbSize, fMask;
 	int32_t nMin, nMax;
@@ -310,6 +379,7 @@ static SCROLLINFO *find_bar(uint64_t hwnd, int32_t bar)
 	return &bars[bar_count++].info;
 }
 
+/* No bar is drawn, so there is nothing to show or hide. */
 int32_t ShowScrollBar(uint64_t hWnd, int32_t wBar, int32_t bShow)
 {
 	(void)hWnd; (void)wBar; (void)bShow;

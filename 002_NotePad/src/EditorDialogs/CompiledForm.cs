@@ -175,11 +175,20 @@ namespace EditorDialogs
 
 		private class FileNameEditorCompiled : System.Windows.Forms.Design.FileNameEditor{
 			protected override void InitializeDialog(OpenFileDialog openFileDialog){
-				base.InitializeDialog( openFileDialog );
+				// base.InitializeDialog only sets a filter, replaced below, and a title; Mono does not
+				// implement it.
 				// Only files whose names match JScript.*.dll are listed in the open-file dialog.
 				// The setters check only that a file exists, not its name, so a matching name is
 				// never enforced.
 				openFileDialog.Filter = "コンパイル済みスクリプト|JScript.*.dll";	//拡張子指定
+			}
+
+			// Mono does not implement FileNameEditor.EditValue, so the dialog is shown here.
+			public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value){
+				using (OpenFileDialog openFileDialog = new OpenFileDialog()){
+					InitializeDialog( openFileDialog );
+					return openFileDialog.ShowDialog() == DialogResult.OK ? openFileDialog.FileName : value;
+				}
 			}
 		}
 		

@@ -11,7 +11,6 @@ namespace MainForm
 	internal class TInvisible : Form
 	{
 		internal const string InvisibleCaption = "Prinelor Invisible Window";
-		private const int WM_SETTEXT = 0x000C;
 		private const int WM_DRAWCLIPBOARD = 0x0308;
 		private const int WM_CHANGECBCHAIN = 0x030D;
 		private IntPtr FNextViewer = IntPtr.Zero;
@@ -38,7 +37,7 @@ namespace MainForm
 		{
 			switch (m.Msg)
 			{
-				case WM_SETTEXT:
+				case (int)Win32API.WM_SETTEXT:
 					// A path joins the queue that AppIdle opens; an empty text ends the batch. The
 					// caption itself stays.
 					string path = Marshal.PtrToStringAuto(m.LParam);

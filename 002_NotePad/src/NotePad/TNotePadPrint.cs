@@ -93,6 +93,9 @@ namespace NotePad {
 
 		public static void PrintPreview(TNotePad parent) {
 			FParent = parent;
+			// Mono's preview leaves its own controller on the document, so printing afterwards
+			// would only preview again: the document gets back the one it had.
+			PrintController controller = FPrintDocument.PrintController;
 
 			PrintPreviewDialog cPrev = new PrintPreviewDialog();
 			using (cPrev) {
@@ -101,6 +104,7 @@ namespace NotePad {
 				cPrev.Document = FPrintDocument;
 				cPrev.ShowDialog();
 			}
+			FPrintDocument.PrintController = controller;
 		}
 
 		private static void PrintDocument_EndPrint(object sender, PrintEventArgs e) {

@@ -105,8 +105,8 @@ namespace EditorDialogs.Classes
 		}
 
 		/// <summary>
-		/// Rebuilds each property with only its category attribute; if several categories are
-		/// present the last one wins, and with none the attribute list is null.
+		/// Rebuilds each property with only its category and editor attributes; if several
+		/// categories are present the last one wins, and with neither the attribute list is null.
 		/// </summary>
 		System.ComponentModel.PropertyDescriptorCollection System.ComponentModel.ICustomTypeDescriptor.GetProperties(System.Attribute[] attributes)
 		{
@@ -122,6 +122,11 @@ namespace EditorDialogs.Classes
 					{
 						attrs = new System.Attribute[]{new CategoryAttribute((attr_loopVariable as CategoryAttribute).Category)};
 					}
+				}
+				EditorAttribute editor = (EditorAttribute)oldProp.Attributes[typeof(EditorAttribute)];
+				if (editor != null)
+				{
+					attrs = attrs == null ? new System.Attribute[]{editor} : new System.Attribute[]{attrs[0], editor};
 				}
 				// Only the first display-name attribute is used; later ones are ignored.
 				// Properties without one keep their ordinary display name.
