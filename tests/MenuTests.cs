@@ -17,45 +17,33 @@ namespace Tests
 	[Collection("Prinelor")]
 	public class MenuTests : FormTest
 	{
-		private static MenuItem Item(TPrinelorTabForm form, string name)
-		{
-			return TestRun.Item(form, name);
-		}
-
-		private static TNotePad EditorWith(TPrinelorTabForm form, string text)
-		{
-			TNotePad editor = form.GetActiveEditor();
-			editor.LoadFromString(text);
-			return editor;
-		}
-
 		[Fact]
 		public void EditItemsSelectCopyCutPasteDeleteAndToggleBoxMode()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
-			TNotePad editor = EditorWith(form, "abc def");
-			Item(form, "MenuSelAll").PerformClick();
+			TNotePad editor = TestRun.EditorWith(form, "abc def");
+			TestRun.Item(form, "MenuSelAll").PerformClick();
 			Assert.Equal(7, editor.SelectionLength);
-			Item(form, "MenuCopy").PerformClick();
+			TestRun.Item(form, "MenuCopy").PerformClick();
 			Assert.Equal("abc def", Clipboard.GetText());
 			editor.Select(4, 3);
-			Item(form, "MenuCut").PerformClick();
+			TestRun.Item(form, "MenuCut").PerformClick();
 			Assert.Equal("abc ", editor.Text);
 			Assert.Equal("def", Clipboard.GetText());
 			editor.Select(0, 0);
-			Item(form, "MenuPaste").PerformClick();
+			TestRun.Item(form, "MenuPaste").PerformClick();
 			Assert.Equal("defabc ", editor.Text);
 			editor.Select(3, 3);
-			Item(form, "MenuDelete").PerformClick();
+			TestRun.Item(form, "MenuDelete").PerformClick();
 			Assert.Equal("def ", editor.Text);
-			Item(form, "MenuUndo").PerformClick();
+			TestRun.Item(form, "MenuUndo").PerformClick();
 			Assert.Equal("defabc ", editor.Text);
-			Item(form, "MenuRedo").PerformClick();
+			TestRun.Item(form, "MenuRedo").PerformClick();
 			Assert.Equal("def ", editor.Text);
-			Item(form, "MenuBoxMode").PerformClick();
+			TestRun.Item(form, "MenuBoxMode").PerformClick();
 			Assert.True(editor.BoxSelectMode);
-			Assert.True(Item(form, "MenuBoxMode").Checked);
-			Item(form, "MenuBoxMode").PerformClick();
+			Assert.True(TestRun.Item(form, "MenuBoxMode").Checked);
+			TestRun.Item(form, "MenuBoxMode").PerformClick();
 			Assert.False(editor.BoxSelectMode);
 			form.Dispose();
 		}
@@ -64,13 +52,13 @@ namespace Tests
 		public void GoToLineTakesOneBasedNumbersAndIgnoresOtherText()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
-			TNotePad editor = EditorWith(form, "one\r\ntwo\r\nthree");
-			TestRun.Answer<InputForm>(() => Item(form, "MenuGoLine").PerformClick(), delegate(InputForm dialog) {
+			TNotePad editor = TestRun.EditorWith(form, "one\r\ntwo\r\nthree");
+			TestRun.Answer<InputForm>(() => TestRun.Item(form, "MenuGoLine").PerformClick(), delegate(InputForm dialog) {
 				dialog.ActiveControl.Text = "3";
 				dialog.DialogResult = DialogResult.OK;
 			});
 			Assert.Equal(10, editor.SelectionStart);
-			TestRun.Answer<InputForm>(() => Item(form, "MenuGoLine").PerformClick(), delegate(InputForm dialog) {
+			TestRun.Answer<InputForm>(() => TestRun.Item(form, "MenuGoLine").PerformClick(), delegate(InputForm dialog) {
 				dialog.ActiveControl.Text = "x";
 				dialog.DialogResult = DialogResult.OK;
 			});
@@ -82,11 +70,11 @@ namespace Tests
 		public void ClipboardHistoryItemsShowOneLineAndInsertTheText()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
-			TNotePad editor = EditorWith(form, "[]");
+			TNotePad editor = TestRun.EditorWith(form, "[]");
 			ArrayList history = (ArrayList)TestRun.Field(form, "FClipArray");
 			history.Add("first\r\nsecond");
 			history.Add("plain");
-			MenuItem parent = Item(form, "MenuClipHist");
+			MenuItem parent = TestRun.Item(form, "MenuClipHist");
 			TestRun.Popup(parent);
 			Assert.Equal("&0 first...", parent.MenuItems[0].Text);
 			Assert.Equal("&1 plain", parent.MenuItems[1].Text);
@@ -101,23 +89,23 @@ namespace Tests
 		public void FindNextAndPreviousMoveTheirWayAndHighlightClears()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
-			TNotePad editor = EditorWith(form, "x1 x2 x3");
+			TNotePad editor = TestRun.EditorWith(form, "x1 x2 x3");
 			TNotePadSearch.FindString = "x";
 			TNotePadSearch.soRegEx = false;
 			TNotePadSearch.soIgCase = false;
 			// Hits are highlighted once a highlight colour is set.
 			TNotepadFonts.ColorHighlight = System.Drawing.Color.Yellow;
 			editor.Select(4, 0);
-			Item(form, "MenuFindNext").PerformClick();
+			TestRun.Item(form, "MenuFindNext").PerformClick();
 			Assert.Equal(6, editor.SelectionStart);
-			Item(form, "MenuFindPrev").PerformClick();
+			TestRun.Item(form, "MenuFindPrev").PerformClick();
 			Assert.Equal(3, editor.SelectionStart);
-			Item(form, "MenuFindPrev").PerformClick();
+			TestRun.Item(form, "MenuFindPrev").PerformClick();
 			Assert.Equal(0, editor.SelectionStart);
-			Assert.True(Item(form, "menuClearHighlight").Enabled);
-			Item(form, "menuClearHighlight").PerformClick();
+			Assert.True(TestRun.Item(form, "menuClearHighlight").Enabled);
+			TestRun.Item(form, "menuClearHighlight").PerformClick();
 			Assert.True(TNotePadSearch.ClearHighlight);
-			Assert.False(Item(form, "menuClearHighlight").Enabled);
+			Assert.False(TestRun.Item(form, "menuClearHighlight").Enabled);
 			TNotepadFonts.ColorHighlight = System.Drawing.Color.Empty;
 			form.Dispose();
 		}
@@ -125,7 +113,7 @@ namespace Tests
 		/// <summary>Clicks the replace item and answers its dialog with result; a report is closed.</summary>
 		private static void Replace(TPrinelorTabForm form, DialogResult result)
 		{
-			TestRun.Answer<Form>(() => Item(form, "MenuReplace").PerformClick(), delegate(Form open) {
+			TestRun.Answer<Form>(() => TestRun.Item(form, "MenuReplace").PerformClick(), delegate(Form open) {
 				ReplaceForm dialog = open as ReplaceForm;
 				if (dialog == null) {
 					open.Close();
@@ -144,7 +132,7 @@ namespace Tests
 		public void ReplaceChangesOneHitAndReplaceAllTheRest()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
-			TNotePad editor = EditorWith(form, "a-a-a");
+			TNotePad editor = TestRun.EditorWith(form, "a-a-a");
 			editor.Select(0, 0);
 			Replace(form, DialogResult.OK);
 			Assert.Equal("b-a-a", editor.Text);
@@ -162,9 +150,9 @@ namespace Tests
 				ini.UpdateFile();
 			}
 			TPrinelorTabForm form = TestRun.NewMainForm(false, true);
-			EditorWith(form, "text");
+			TestRun.EditorWith(form, "text");
 			TNotePadSearch.FindString = "y";
-			TestRun.Answer<SearchForm>(() => Item(form, "MenuFind").PerformClick(), delegate(SearchForm dialog) {
+			TestRun.Answer<SearchForm>(() => TestRun.Item(form, "MenuFind").PerformClick(), delegate(SearchForm dialog) {
 				dialog.DialogResult = DialogResult.OK;
 			});
 			using (TMemIniFile ini = new TMemIniFile(TestRun.ProgramIni)) {
@@ -184,7 +172,7 @@ namespace Tests
 			File.WriteAllText(a, "none\r\nfind me\r\n");
 			File.WriteAllText(b, "x\r\ny\r\nfind too\r\n");
 			TPrinelorTabForm form = TestRun.NewMainForm(true);
-			Item(form, "MenuGrep").PerformClick();
+			TestRun.Item(form, "MenuGrep").PerformClick();
 			GrepUserControl grep = ((TGrepTab)form.GetSelectedTab()).Grep;
 			((ComboBox)TestRun.Field(grep, "comboBox_Dir")).Text = dir;
 			((ComboBox)TestRun.Field(grep, "comboBox_Text")).Text = "find";
@@ -206,17 +194,17 @@ namespace Tests
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm(true);
 			Assert.True(((Control)TestRun.Field(form, "toolBar1")).Visible);
-			Item(form, "MenuShowToolBar").PerformClick();
-			Item(form, "MenuShowStatusBar").PerformClick();
+			TestRun.Item(form, "MenuShowToolBar").PerformClick();
+			TestRun.Item(form, "MenuShowStatusBar").PerformClick();
 			Assert.False(((Control)TestRun.Field(form, "toolBar1")).Visible);
 			Assert.False(((Control)TestRun.Field(form, "statusBar1")).Visible);
 			form.Dispose();
 			form = TestRun.NewMainForm(true, true);
 			Assert.False(((Control)TestRun.Field(form, "toolBar1")).Visible);
 			Assert.False(((Control)TestRun.Field(form, "statusBar1")).Visible);
-			TestRun.Popup(Item(form, "MenuShowControl"));
-			Assert.False(Item(form, "MenuShowToolBar").Checked);
-			Item(form, "MenuShowToolBar").PerformClick();
+			TestRun.Popup(TestRun.Item(form, "MenuShowControl"));
+			Assert.False(TestRun.Item(form, "MenuShowToolBar").Checked);
+			TestRun.Item(form, "MenuShowToolBar").PerformClick();
 			Assert.True(((Control)TestRun.Field(form, "toolBar1")).Visible);
 			form.Dispose();
 		}
@@ -230,16 +218,16 @@ namespace Tests
 			form.AcceptFile(path, TFileCode.fcNONE);
 			TNotePad second = form.GetActiveEditor();
 			Assert.NotSame(first, second);
-			Item(form, "MenuWrapCount").PerformClick();
+			TestRun.Item(form, "MenuWrapCount").PerformClick();
 			Assert.Equal(TWordWrap.Count, first.WordWrap);
 			Assert.Equal(TWordWrap.Count, second.WordWrap);
-			Assert.True(Item(form, "MenuWrapCount").Checked);
+			Assert.True(TestRun.Item(form, "MenuWrapCount").Checked);
 			int count = second.WordWrapCount;
-			Item(form, "MenuWrapToReturn").PerformClick();
+			TestRun.Item(form, "MenuWrapToReturn").PerformClick();
 			Assert.Equal(new string('*', count) + "\r\n" + new string('*', 120 - count), second.Text);
-			Item(form, "MenuWrapNone").PerformClick();
+			TestRun.Item(form, "MenuWrapNone").PerformClick();
 			Assert.Equal(TWordWrap.None, first.WordWrap);
-			Item(form, "menuModeHtml").PerformClick();
+			TestRun.Item(form, "menuModeHtml").PerformClick();
 			Assert.Same(TNotePad.ModeHtml, second.CurrentMode);
 			form.Dispose();
 		}
@@ -248,14 +236,14 @@ namespace Tests
 		public void LineEndItemsConvertTheTextUndoably()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
-			TNotePad editor = EditorWith(form, "a\r\nb\rc\nd");
-			Item(form, "MenuLF").PerformClick();
+			TNotePad editor = TestRun.EditorWith(form, "a\r\nb\rc\nd");
+			TestRun.Item(form, "MenuLF").PerformClick();
 			Assert.Equal("a\nb\nc\nd", editor.Text);
-			Item(form, "MenuCR").PerformClick();
+			TestRun.Item(form, "MenuCR").PerformClick();
 			Assert.Equal("a\rb\rc\rd", editor.Text);
-			Item(form, "MenuCRLF").PerformClick();
+			TestRun.Item(form, "MenuCRLF").PerformClick();
 			Assert.Equal("a\r\nb\r\nc\r\nd", editor.Text);
-			Item(form, "MenuUndo").PerformClick();
+			TestRun.Item(form, "MenuUndo").PerformClick();
 			Assert.Equal("a\rb\rc\rd", editor.Text);
 			form.Dispose();
 		}
@@ -269,9 +257,9 @@ namespace Tests
 		public void CaseAndKanaItemsChangeOnlyTheirCharacters(string item, string text, string expected)
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
-			TNotePad editor = EditorWith(form, "<" + text + ">");
+			TNotePad editor = TestRun.EditorWith(form, "<" + text + ">");
 			editor.Select(1, text.Length);
-			Item(form, item).PerformClick();
+			TestRun.Item(form, item).PerformClick();
 			Assert.Equal("<" + expected + ">", editor.Text);
 			form.Dispose();
 		}
@@ -287,7 +275,7 @@ namespace Tests
 				ini.UpdateFile();
 			}
 			TPrinelorTabForm form = TestRun.NewMainForm(false, true);
-			MenuItem parent = Item(form, "MenuOpenParent");
+			MenuItem parent = TestRun.Item(form, "MenuOpenParent");
 			TestRun.Popup(parent);
 			Assert.Equal("&0 " + a, parent.MenuItems[0].Text);
 			Assert.Equal("&1 " + b, parent.MenuItems[1].Text);

@@ -1,7 +1,5 @@
 using System;
 using System.Drawing;
-using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using DelphiClasses;
 using EditorDialogs;
@@ -15,27 +13,12 @@ namespace Tests
 	[Collection("Prinelor")]
 	public class OptionTests : FormTest
 	{
-		private static MenuItem Item(TPrinelorTabForm form, string name)
-		{
-			return TestRun.Item(form, name);
-		}
-
-		private static void AnswerDialog<T>(MenuItem item, Action<T> answer) where T : Form
-		{
-			TestRun.Answer<T>(item.PerformClick, answer);
-		}
-
-		private static TMemIniFile ProgramIni()
-		{
-			return new TMemIniFile(TestRun.ProgramIni);
-		}
-
 		[Fact]
 		public void OptionsGoBackToTheEditorsAndTheIni()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
 			string csharp = TNotePad.ModeCSharp.FileExts;
-			AnswerDialog<OptionForm>(Item(form, "MenuOption"), delegate(OptionForm dialog) {
+			TestRun.Answer<OptionForm>(TestRun.Item(form, "MenuOption").PerformClick, delegate(OptionForm dialog) {
 				dialog.BaseColor.ColorFore = Color.FromArgb(255, 1, 2, 3);
 				dialog.BaseColor.ColorReserve = Color.FromArgb(255, 255, 128, 0);
 				dialog.BaseColor.StyleReserve = FontStyle.Bold;
@@ -50,7 +33,7 @@ namespace Tests
 				Assert.Equal(Color.FromArgb(255, 255, 128, 0).ToArgb(), TNotepadFonts.ColorReserve.ToArgb());
 				Assert.Equal(FontStyle.Bold, TNotepadFonts.StyleReserve);
 				Assert.Equal(".cs;.csx", TNotePad.ModeCSharp.FileExts);
-				using (TMemIniFile ini = ProgramIni()) {
+				using (TMemIniFile ini = new TMemIniFile(TestRun.ProgramIni)) {
 					Assert.Equal(Color.FromArgb(255, 1, 2, 3).ToArgb(), ini.ReadInteger("COLOR", "FORE", 0));
 					Assert.Equal(Color.FromArgb(255, 255, 128, 0).ToArgb(), ini.ReadInteger("HIGHLIGHT", "RESERVE", 0));
 					Assert.Equal((int)FontStyle.Bold, ini.ReadInteger("FONTSTYLE", "RESERVE", 0));
@@ -68,18 +51,18 @@ namespace Tests
 		public void ChangedShortcutSurvivesARestartAndDefaultRestoresIt()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
-			AnswerDialog<ShortCutForm>(Item(form, "MenuShortCutDialog"), delegate(ShortCutForm dialog) {
+			TestRun.Answer<ShortCutForm>(TestRun.Item(form, "MenuShortCutDialog").PerformClick, delegate(ShortCutForm dialog) {
 				TShortCuts keys = dialog.ShortCuts;
 				keys.GoLine = Shortcut.F9;
 				dialog.ShortCuts = keys;
 				dialog.DialogResult = DialogResult.OK;
 			});
-			Assert.Equal(Shortcut.F9, Item(form, "MenuGoLine").Shortcut);
+			Assert.Equal(Shortcut.F9, TestRun.Item(form, "MenuGoLine").Shortcut);
 			form.Dispose();
 
 			form = TestRun.NewMainForm(false, true);
-			Assert.Equal(Shortcut.F9, Item(form, "MenuGoLine").Shortcut);
-			AnswerDialog<ShortCutForm>(Item(form, "MenuShortCutDialog"), delegate(ShortCutForm dialog) {
+			Assert.Equal(Shortcut.F9, TestRun.Item(form, "MenuGoLine").Shortcut);
+			TestRun.Answer<ShortCutForm>(TestRun.Item(form, "MenuShortCutDialog").PerformClick, delegate(ShortCutForm dialog) {
 				foreach (Control control in dialog.Controls)
 					if (control is Button && control.Text.StartsWith("デフォルト"))
 						((Button)control).PerformClick();
@@ -87,8 +70,8 @@ namespace Tests
 			});
 			TShortCuts defaults = new TShortCuts();
 			defaults.ResetDefault();
-			Assert.Equal(defaults.GoLine, Item(form, "MenuGoLine").Shortcut);
-			Assert.Equal(defaults.Save, Item(form, "MenuSave").Shortcut);
+			Assert.Equal(defaults.GoLine, TestRun.Item(form, "MenuGoLine").Shortcut);
+			Assert.Equal(defaults.Save, TestRun.Item(form, "MenuSave").Shortcut);
 			form.Dispose();
 		}
 
@@ -97,7 +80,7 @@ namespace Tests
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
 			string shown = null;
-			AnswerDialog<Form>(Item(form, "menuAdMenuReg"), delegate(Form box) {
+			TestRun.Answer<Form>(TestRun.Item(form, "menuAdMenuReg").PerformClick, delegate(Form box) {
 				shown = TestRun.BoxText(box);
 				box.Close();
 			});

@@ -50,9 +50,9 @@ namespace Tests
 		public void PreviewDrawsEachPageOfTheDocument()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
-			form.GetActiveEditor().LoadFromString(Lines(300));
+			TestRun.EditorWith(form, Lines(300));
 			Assert.True(PreviewPages(form) > 1);
-			form.GetActiveEditor().LoadFromString(Lines(3));
+			TestRun.EditorWith(form, Lines(3));
 			Assert.Equal(1, PreviewPages(form));
 		}
 
@@ -60,7 +60,7 @@ namespace Tests
 		public void PrintSendsThePagesToTheDefaultPrinter()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
-			form.GetActiveEditor().LoadFromString(Lines(3));
+			TestRun.EditorWith(form, Lines(3));
 			string output = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
 			Directory.CreateDirectory(output);
 			string[] before = Directory.GetFiles(output);

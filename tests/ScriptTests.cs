@@ -12,18 +12,11 @@ namespace Tests
 	[Collection("Prinelor")]
 	public class ScriptTests : FormTest
 	{
-		private static TNotePad Document(TPrinelorTabForm form, string text)
-		{
-			TNotePad editor = form.GetActiveEditor();
-			editor.LoadFromString(text);
-			return editor;
-		}
-
 		[Fact]
 		public void OpenedScriptRunsAndBecomesRecentScript0()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm(true);
-			TNotePad editor = Document(form, "abc def");
+			TNotePad editor = TestRun.EditorWith(form, "abc def");
 			editor.Select(4, 3);
 			string script = TestRun.MakeFile("sel.js", "Document.SelectedText = '[' + Document.SelectedText.toUpperCase() + ']'; Document.Text = Document.Text + '!';");
 			MainFormTests.Choose(TestRun.Item(form, "MenuOpenScript"), script, "自動選択");
@@ -60,7 +53,7 @@ namespace Tests
 			});
 			Assert.True(File.Exists(dll));
 			Assert.StartsWith("コンパイル完了", shown);
-			TNotePad editor = Document(form, "compiled");
+			TNotePad editor = TestRun.EditorWith(form, "compiled");
 			TestRun.Answer<CompiledForm>(() => TestRun.Item(form, "MenuRegCompiled").PerformClick(), delegate(CompiledForm dialog) {
 				string[] names = dialog.PathNames;
 				names[0] = dll;
@@ -79,7 +72,7 @@ namespace Tests
 		public void ScriptWithASyntaxErrorRunsNothing()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
-			TNotePad editor = Document(form, "keep");
+			TNotePad editor = TestRun.EditorWith(form, "keep");
 			string shown = null;
 			TestRun.Answer<Form>(() => TScriptEngine.AcceptCode(TestRun.MakeFile("bad.js", "Document.Text = 'x';\nvar = ;"), TFileCode.fcNONE), delegate(Form box) {
 				shown = TestRun.BoxText(box);
@@ -93,7 +86,7 @@ namespace Tests
 		[Fact]
 		public void ScriptObjectsShowDialogsAndControls()
 		{
-			TNotePad editor = Document(TestRun.NewMainForm(), "");
+			TNotePad editor = TestRun.EditorWith(TestRun.NewMainForm(), "");
 			bool shown = false;
 			using (Timer timer = new Timer()) {
 				timer.Interval = 200;
@@ -122,7 +115,7 @@ namespace Tests
 		[Fact]
 		public void ARunningScriptBlocksAnother()
 		{
-			TNotePad editor = Document(TestRun.NewMainForm(), "");
+			TNotePad editor = TestRun.EditorWith(TestRun.NewMainForm(), "");
 			TScriptEngine.AcceptCode(TestRun.MakeFile("outer.js", "Document.Text = 'outer';"), TFileCode.fcNONE);
 			Prinelor.ScriptCount++;
 			try {

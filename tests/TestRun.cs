@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using DelphiClasses;
 using MainForm;
+using NotePad;
 using Xunit;
 
 namespace Tests
@@ -80,6 +81,14 @@ namespace Tests
 				Application.DoEvents();
 			}
 			return Prinelor.FPrinelorTabForm;
+		}
+
+		/// <summary>The active editor of form, holding text.</summary>
+		internal static TNotePad EditorWith(TPrinelorTabForm form, string text)
+		{
+			TNotePad editor = form.GetActiveEditor();
+			editor.LoadFromString(text);
+			return editor;
 		}
 
 		internal static object Field(object owner, string name)
