@@ -3,6 +3,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -194,6 +195,13 @@ namespace Tests
 			Assert.True(TestRun.Pump(() => strip.TabPages[0] == dragged));
 			Assert.Same(first, strip.TabPages[1]);
 			Assert.Same(dragged, strip.SelectedTab);
+			// After the move a file opened the program's way is the only page shown, and so is the moved tab again.
+			form.AcceptFile(TestRun.MakeFile("tab-d.txt", "d"), TFileCode.fcNONE);
+			Application.DoEvents();
+			Assert.Equal(new TabPage[] { strip.SelectedTab }, strip.TabPages.Cast<TabPage>().Where(p => p.Visible));
+			Assert.Equal("d", form.GetActiveEditor().Text);
+			strip.SelectedTab = dragged;
+			Assert.Equal(new TabPage[] { dragged }, strip.TabPages.Cast<TabPage>().Where(p => p.Visible));
 			form.Dispose();
 		}
 

@@ -75,6 +75,9 @@ namespace CustomControls
             {
                 return;
             }
+            // Mono shows the page it selects on Remove and never hides it again, so nothing is
+            // selected while the page moves.
+            SelectedIndex = -1;
             TabPages.Remove(page);
             TabPages.Insert(index, page);
             SelectedTab = page;
