@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using DelphiClasses;
@@ -128,37 +127,21 @@ namespace Tests
 			form.Dispose();
 		}
 
-		private class TInvisibleProbe : TInvisible
-		{
-			public void Receive(ref Message m)
-			{
-				WndProc(ref m);
-			}
-		}
-
 		[Fact]
-		public void SetTextQueuesThePathAndTheIdleHandlerOpensIt()
+		public void SecondStartHandsItsFileToTheRunningCopyAndExits()
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm(true);
-			TInvisibleProbe invisible = new TInvisibleProbe();
-			string path = TestRun.MakeFile("queued.txt", "q");
-			IntPtr text = Marshal.StringToHGlobalAuto(path);
-			IntPtr empty = Marshal.StringToHGlobalAuto("");
-			try {
-				Message m = Message.Create(invisible.Handle, 0x000C, IntPtr.Zero, text);
-				invisible.Receive(ref m);
-				m = Message.Create(invisible.Handle, 0x000C, IntPtr.Zero, empty);
-				invisible.Receive(ref m);
-				Assert.Equal(new string[] { path }, new ArrayList(Prinelor.FAcceptedList).ToArray(typeof(string)));
-				Assert.True(TestRun.Pump(() => Prinelor.FAcceptedList.Count == 0));
-				Assert.Equal(path, form.GetSelectedTab().ToolTipText);
-			} finally {
-				Marshal.FreeHGlobal(text);
-				Marshal.FreeHGlobal(empty);
-				Prinelor.FAcceptedList.Clear();
-				invisible.Dispose();
-				form.Dispose();
-			}
+			string path = TestRun.MakeFile("handed.txt", "handed");
+			Process second = Process.Start("mono", "\"" + typeof(Prinelor).Assembly.Location + "\" \"" + path + "\"");
+			bool exited = second.WaitForExit(20000);
+			if (!exited)
+				second.Kill();
+			Assert.True(exited);
+			Assert.Equal(0, second.ExitCode);
+			Assert.True(TestRun.Pump(() => form.GetSelectedTab().ToolTipText == path));
+			Assert.Equal("handed", form.GetActiveEditor().Text);
+			Assert.Equal(2, Tabs(form).Count);
+			form.Dispose();
 		}
 
 		[Fact]

@@ -5,8 +5,10 @@
 #include <string.h>
 #include <pthread.h>
 #include <unistd.h>
+#include <sys/mman.h>
 #include <X11/Xlib.h>
 #include <X11/Xutil.h>
+#include <X11/Xatom.h>
 #include <X11/extensions/Xfixes.h>
 
 #define MF_BYPOSITION 0x400
@@ -130,16 +132,69 @@ uint32_t RegisterWindowMessage(const char *lpString)
 	return 0xC000 + count++;
 }
 
-/* No window of another process can be reached here: every start is a first copy. */
-uint64_t FindWindow(uint64_t lpClassName, const char *lpWindowName)
+/* Windows of other processes may go at any time: an error on one is no fault here. */
+static int ignore_errors(Display *dpy, XErrorEvent *error)
 {
-	(void)lpClassName; (void)lpWindowName;
+	(void)dpy; (void)error;
 	return 0;
 }
 
+/* A top-level window of any process on this display with that name (WM_NAME): its client
+   window, the named window's child, which Mono uses as the control's handle. */
+uint64_t FindWindow(uint64_t lpClassName, const char *lpWindowName)
+{
+	(void)lpClassName;
+	Display *dpy = display();
+	Window root, parent, *tops = NULL, *children = NULL;
+	unsigned int count = 0, child_count = 0;
+	uint64_t found = 0;
+	if (dpy == NULL)
+		return 0;
+	XErrorHandler other = XSetErrorHandler(ignore_errors);
+	if (XQueryTree(dpy, DefaultRootWindow(dpy), &root, &parent, &tops, &count)) {
+		for (unsigned int i = 0; i < count && found == 0; i++) {
+			char *name = NULL;
+			if (XFetchName(dpy, tops[i], &name) && strcmp(name, lpWindowName) == 0
+				&& XQueryTree(dpy, tops[i], &root, &parent, &children, &child_count) && child_count > 0)
+				found = children[0];
+			if (name)
+				XFree(name);
+			if (children)
+				XFree(children);
+			children = NULL;
+		}
+		if (tops)
+			XFree(tops);
+	}
+	XSync(dpy, False);
+	XSetErrorHandler(other);
+	return found;
+}
+
+/* WM_SETTEXT to a window of any process: the text and its NUL are appended to this property of
+   the window, in order; the clipboard viewer's thread of the window's process takes them. */
+#define WM_SETTEXT 0x000C
+#define TEXTS_PROPERTY "_USER32_WM_SETTEXT"
+
+static int32_t send_text(uint64_t hWnd, const char *text)
+{
+	Display *dpy = display();
+	if (dpy == NULL || text == NULL)
+		return 0;
+	XErrorHandler other = XSetErrorHandler(ignore_errors);
+	XChangeProperty(dpy, (Window)hWnd, XInternAtom(dpy, TEXTS_PROPERTY, False), XA_STRING, 8,
+		PropModeAppend, (const unsigned char *)text, (int)strlen(text) + 1);
+	XSync(dpy, False);
+	XSetErrorHandler(other);
+	return 1;
+}
+
+/* The running copy's main window cannot be asked for (SendMessage answers 0): nothing is raised. */
 int32_t SetForegroundWindow(uint64_t hWnd)
 {
 	Display *dpy = display();
+	if (hWnd == 0)
+		return 0;
 	if (dpy) {
 		XRaiseWindow(dpy, (Window)hWnd);
 		XFlush(dpy);
@@ -194,6 +249,42 @@ int32_t ReleaseDC(uint64_t hWnd, uint32_t hDC)
 
 static volatile uint64_t viewer;
 
+/* A copy of text below 2 GB, since a posted message carries 32 bits a field. */
+static char *low_copy(const char *text)
+{
+	static uintptr_t hint = 0x10000000;
+	size_t size = strlen(text) + 1;
+	char *copy = mmap((void *)hint, size, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS, -1, 0);
+	if (copy == MAP_FAILED)
+		return NULL;
+	if ((uintptr_t)copy + size > 0x80000000u) {
+		munmap(copy, size);
+		return NULL;
+	}
+	uintptr_t page = (uintptr_t)sysconf(_SC_PAGESIZE);
+	hint = ((uintptr_t)copy + size + page - 1) & ~(page - 1);
+	return memcpy(copy, text, size);
+}
+
+/* Takes the texts sent to the viewer, reading and deleting them in one request, and posts
+   WM_SETTEXT for each. */
+static void take_texts(Display *dpy, uint64_t hwnd, Atom property)
+{
+	Atom type;
+	int format;
+	unsigned long count, after;
+	unsigned char *data = NULL;
+	if (XGetWindowProperty(dpy, (Window)hwnd, property, 0, 0x1000000, True, AnyPropertyType,
+		&type, &format, &count, &after, &data) != Success || data == NULL)
+		return;
+	for (unsigned long i = 0; i < count; i += strlen((char *)data + i) + 1) {
+		char *copy = low_copy((char *)data + i);
+		if (copy)
+			post_message(dpy, hwnd, WM_SETTEXT, 0, (int64_t)(uintptr_t)copy);
+	}
+	XFree(data);
+}
+
 static void *watch_clipboard(void *arg)
 {
 	uint64_t hwnd = (uint64_t)(uintptr_t)arg;
@@ -207,9 +298,15 @@ static void *watch_clipboard(void *arg)
 	}
 	XFixesSelectSelectionInput(dpy, DefaultRootWindow(dpy), XInternAtom(dpy, "CLIPBOARD", False),
 		XFixesSetSelectionOwnerNotifyMask);
+	Atom texts = XInternAtom(dpy, TEXTS_PROPERTY, False);
+	XSelectInput(dpy, (Window)hwnd, PropertyChangeMask);
+	take_texts(dpy, hwnd, texts);
 	while (viewer == hwnd) {
 		XEvent ev;
 		XNextEvent(dpy, &ev);
+		if (ev.type == PropertyNotify && ev.xproperty.atom == texts && ev.xproperty.state == PropertyNewValue
+			&& viewer == hwnd)
+			take_texts(dpy, hwnd, texts);
 		/* One copy first clears the owner, then sets it: only an owner brings new content. */
 		if (ev.type == event_base + XFixesSelectionNotify && viewer == hwnd
 			&& ((XFixesSelectionNotifyEvent *)&ev)->owner != None)
@@ -445,6 +542,8 @@ uint32_t GetDlgItem(uint32_t hDlg, int32_t nIDDlgItem)
 /* Imported with several signatures: each message reads only the widths its import passes. */
 int64_t SendMessage(uint64_t hWnd, uint32_t Msg, uint64_t wParam, uint64_t lParam)
 {
+	if (Msg == WM_SETTEXT)
+		return send_text(hWnd, (const char *)(uintptr_t)lParam);
 	if (combo_dialog == 0 || ((uint32_t)hWnd & 0xFF000000u) != DLG_ITEM)
 		return 0;
 	switch (Msg) {
