@@ -192,9 +192,9 @@ static int32_t send_text(uint64_t hWnd, const char *text)
 /* The running copy's main window cannot be asked for (SendMessage answers 0): nothing is raised. */
 int32_t SetForegroundWindow(uint64_t hWnd)
 {
-	Display *dpy = display();
 	if (hWnd == 0)
 		return 0;
+	Display *dpy = display();
 	if (dpy) {
 		XRaiseWindow(dpy, (Window)hWnd);
 		XFlush(dpy);
