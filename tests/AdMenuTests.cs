@@ -85,9 +85,9 @@ namespace Tests
 			AdMenu handler;
 			Query(out handler, 0, MakeFile("v.txt", Encoding.ASCII.GetBytes("text")));
 			INVOKECOMMANDINFO ici = new INVOKECOMMANDINFO();
-			ici.verb = 0x10000;
+			ici.verb = (IntPtr)0x10000;
 			Assert.Equal(E_FAIL, ((IContextMenu)handler).InvokeCommand(ref ici));
-			ici.verb = 1;
+			ici.verb = (IntPtr)1;
 			Assert.Equal(E_INVALIDARG, ((IContextMenu)handler).InvokeCommand(ref ici));
 		}
 
@@ -121,7 +121,7 @@ namespace Tests
 		[Fact]
 		public void InvokeOpensEachFileInTheEditorBesideTheDll()
 		{
-			string a = MakeFile("open a.txt", Encoding.ASCII.GetBytes("a"));
+			string a = MakeFile("open a 開く.txt", Encoding.ASCII.GetBytes("a"));
 			string b = MakeFile("open b.txt", Encoding.ASCII.GetBytes("b"));
 			string dir = Path.Combine(Dir, "with-editor");
 			Directory.CreateDirectory(dir);

@@ -73,6 +73,44 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ImeReconversionFillsTheBufferItIsGiven()
+		{
+			TNotePad editor = NewEditor("abc def");
+			editor.Select(0, 3);
+			System.Reflection.MethodInfo request = typeof(TNotePad).GetMethod("WMImeRequest", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			object[] args = { Message.Create(editor.Handle, 0x288, (IntPtr)4, IntPtr.Zero) };
+			request.Invoke(editor, args);
+			int size = ((Message)args[0]).Result.ToInt32();
+			Assert.Equal(32 + 4 * 2, size);
+			IntPtr buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(size);
+			try {
+				args[0] = Message.Create(editor.Handle, 0x288, (IntPtr)4, buffer);
+				request.Invoke(editor, args);
+				Assert.Equal("abc", System.Runtime.InteropServices.Marshal.PtrToStringUni(buffer + 32));
+			} finally {
+				System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
+			}
+		}
+
+		[Fact]
+		public void StringListKeepsItsOrderAndReadsValues()
+		{
+			TStringList list = new TStringList();
+			list.Add("b");
+			list.Add("a");
+			list.Add("C");
+			list.Sorted = true;
+			list.CaseSensitive = true;
+			Assert.Equal(new string[] { "C", "a", "b" }, new string[] { list[0], list[1], list[2] });
+			Assert.Equal(0, list.IndexOf("C"));
+			TStringList values = new TStringList();
+			values.Add("");
+			values.Add("novalue");
+			values.Add("k=v=w");
+			Assert.Equal(new string[] { "", "", "v=w" }, new string[] { values.get_ValueFromIndex(0), values.get_ValueFromIndex(1), values.get_ValueFromIndex(2) });
+		}
+
+		[Fact]
 		public void BoxSelectionAndBoxPaste()
 		{
 			TNotePadString str = new TNotePadString();
@@ -109,19 +147,35 @@ namespace Tests
 			editor.Select(0, 0);
 			Assert.Equal(2, CloseMessageBoxes(() => TNotePadSearch.Replace(editor, true, "test")));
 			Assert.Equal("One 2 one 2", editor.Text);
+			// A bad pattern is told in a message box and found nothing.
+			TNotePadSearch.FindString = "(";
+			Assert.False(CloseMessageBoxes(() => TNotePadSearch.Search(editor)));
+			Assert.Equal(0, CloseMessageBoxes(() => TNotePadSearch.Replace(editor, true, "test")));
+			// In plain text an underscore is found as it is.
 			TNotePadSearch.soRegEx = false;
+			TNotePadSearch.FindString = "a_b";
+			editor.LoadFromString("x a_b a_b a_b");
+			Assert.True(TNotePadSearch.Search(editor));
+			Assert.Equal(2, editor.SelectionStart);
+			// With confirmation, No skips one hit and the loop goes on to the next.
+			TNotePadSearch.soConfirm = true;
+			TNotePadSearch.ReplaceString = "c";
+			editor.Select(0, 0);
+			Assert.Equal(3, CloseMessageBoxes(() => TNotePadSearch.Replace(editor, true, "test"), DialogResult.No));
+			Assert.Equal("x a_b a_b a_b", editor.Text);
+			TNotePadSearch.soConfirm = false;
 			TNotePadSearch.soIgCase = false;
 		}
 
-		/// <summary>Runs action while a timer closes the message box it shows.</summary>
-		internal static T CloseMessageBoxes<T>(Func<T> action)
+		/// <summary>Runs action while a timer answers each message box it shows.</summary>
+		internal static T CloseMessageBoxes<T>(Func<T> action, DialogResult answer = DialogResult.Cancel)
 		{
 			using (Timer timer = new Timer()) {
 				timer.Interval = 300;
 				timer.Tick += delegate {
 					foreach (Form form in Application.OpenForms) {
 						if (form.Modal) {
-							form.Close();
+							form.DialogResult = answer;
 							break;
 						}
 					}

@@ -35,8 +35,8 @@ namespace AdMenuGy
         private const int GCS_HELPTEXTW = 5;
         private const int CF_HDROP = 15;
 
-        [DllImport("shell32")]
-        private static extern uint DragQueryFile (uint hDrop, uint iFile, [Out] StringBuilder lpszFile, int cch);
+        [DllImport("shell32", CharSet = CharSet.Unicode)]
+        private static extern uint DragQueryFile (IntPtr hDrop, uint iFile, [Out] StringBuilder lpszFile, int cch);
         [DllImport("user32")]
         private static extern bool InsertMenu (int hMenu, int uPosition, uint uFlags, int uIDNewItem, string lpNewItem);
         private string[] FList = new string[0];
@@ -66,20 +66,22 @@ namespace AdMenuGy
             {
                 // A nonzero high word means the verb is a string pointer rather than a command
                 // offset; only numeric offsets are handled.
-                if ((pici.verb >> 16) != 0)
+                if ((pici.verb.ToInt64() >> 16) != 0)
                     return E_FAIL;
                 // Offset 0 is the only item this handler inserted.
-                if ((pici.verb & 0xFFFF) != 0)
+                if ((pici.verb.ToInt64() & 0xFFFF) != 0)
                     return E_INVALIDARG;
                 ProcessStartInfo psi = new ProcessStartInfo();
                 psi.FileName = GetTextEditorPath();
                 for (int i = 0; i < FList.Length; i++)
                 {
                     psi.Arguments = "\"" + FList[i] + "\"";
-                    Process ps = Process.Start(psi);
-                    // Each editor instance is given time to become idle before the next file
-                    // launches, so files open one after another.
-                    ps.WaitForInputIdle();
+                    using (Process ps = Process.Start(psi))
+                    {
+                        // Each editor instance is given time to become idle before the next file
+                        // launches, so files open one after another.
+                        ps.WaitForInputIdle();
+                    }
                 }
                 return 0;
             }
@@ -107,13 +109,13 @@ namespace AdMenuGy
                     IDataObject ido = (IDataObject)Marshal.GetObjectForIUnknown(lpdobj);
                     FORMATETC fe = new FORMATETC();
                     fe.cfFormat = (uint)CF_HDROP;
-                    fe.ptd = 0;
+                    fe.ptd = IntPtr.Zero;
                     fe.dwAspect = (uint)DVASPECT.DVASPECT_CONTENT;
                     fe.lindex = -1;
                     fe.tymed = (uint)TYMED.TYMED_HGLOBAL;
                     STGMEDIUM stm = new STGMEDIUM();
                     ido.GetData(ref fe, ref stm);
-                    uint hg = stm.hGlobal;
+                    IntPtr hg = stm.hGlobal;
                     // Index 0xFFFFFFFF asks for the number of dropped files instead of a name.
                     uint nFiles = DragQueryFile(hg, 0xFFFFFFFF, null, 0);
                     FList = new string[nFiles];
@@ -298,7 +300,7 @@ namespace AdMenuGy
         private struct FORMATETC
         {
             public uint cfFormat;
-            public uint ptd;
+            public IntPtr ptd;
             public uint dwAspect;
             public int lindex;
             public uint tymed;
@@ -307,8 +309,8 @@ namespace AdMenuGy
         private struct STGMEDIUM
         {
             public uint tymed;
-            public uint hGlobal;
-            public uint pUnkForRelease;
+            public IntPtr hGlobal;
+            public IntPtr pUnkForRelease;
         }
     }
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
@@ -316,12 +318,12 @@ namespace AdMenuGy
     {
         public int cbSize;
         public int fMask;
-        public int wnd;
-        public int verb;
+        public IntPtr wnd;
+        public IntPtr verb;
         [MarshalAs(UnmanagedType.LPStr)] public string parameters;
         [MarshalAs(UnmanagedType.LPStr)] public string directory;
         public int Show;
         public int HotKey;
-        public int hIcon;
+        public IntPtr hIcon;
     }
 }

@@ -14,7 +14,7 @@ namespace ShellHost
 	public struct FORMATETC
 	{
 		public uint cfFormat;
-		public uint ptd;
+		public IntPtr ptd;
 		public uint dwAspect;
 		public int lindex;
 		public uint tymed;
@@ -23,8 +23,8 @@ namespace ShellHost
 	public struct STGMEDIUM
 	{
 		public uint tymed;
-		public uint hGlobal;
-		public uint pUnkForRelease;
+		public IntPtr hGlobal;
+		public IntPtr pUnkForRelease;
 	}
 
 	/// <summary>
@@ -96,8 +96,8 @@ namespace ShellHost
 			if (pFE.cfFormat != CF_HDROP || (pFE.tymed & TYMED_HGLOBAL) == 0)
 				return DV_E_FORMATETC;
 			pStgMed.tymed = TYMED_HGLOBAL;
-			pStgMed.hGlobal = FHDrop;
-			pStgMed.pUnkForRelease = 0;
+			pStgMed.hGlobal = (IntPtr)FHDrop;
+			pStgMed.pUnkForRelease = IntPtr.Zero;
 			return 0;
 		}
 	}
@@ -136,7 +136,7 @@ namespace ShellHost
 			if (invoke) {
 				INVOKECOMMANDINFO ici = new INVOKECOMMANDINFO();
 				ici.cbSize = Marshal.SizeOf(typeof(INVOKECOMMANDINFO));
-				ici.verb = 0;
+				ici.verb = IntPtr.Zero;
 				Console.WriteLine("InvokeCommand: 0x" + menu.InvokeCommand(ref ici).ToString("X8"));
 			}
 			data.Free();

@@ -1,6 +1,6 @@
 /* Stand-in for gdi32.dll: a device context holds one stock fixed-pitch X core font (9x15 from
    xfonts-base), measured with Xlib. The handles the program selects are not GDI objects here, so
-   SelectObject and GetObject fail and the DC keeps its stock font. */
+   SelectObject, GetObject and DeleteObject fail and the DC keeps its stock font. */
 #include <stdint.h>
 #include <string.h>
 #include <X11/Xlib.h>
@@ -32,6 +32,12 @@ static XFontStruct *stock_font(void)
 uint32_t SelectObject(uint32_t hdc, uint32_t h)
 {
 	(void)hdc; (void)h;
+	return 0;
+}
+
+int32_t DeleteObject(uint32_t h)
+{
+	(void)h;
 	return 0;
 }
 

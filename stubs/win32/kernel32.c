@@ -1,5 +1,5 @@
 /* Stand-in for kernel32.dll (global memory only), used by examples/ShellHost to hand a CF_HDROP
-   block to AdMenuGy. Handles are small integers, as the 32-bit fields of STGMEDIUM need. */
+   block to AdMenuGy. Handles are small integers. */
 #include <stdint.h>
 #include <stdlib.h>
 

@@ -841,15 +841,17 @@ namespace DelphiClasses
 			int I = IndexOfName(Name);
 			StringBuilder S = new StringBuilder();
 			// An empty value removes the entry. Otherwise it replaces the existing entry or adds a
-			// new one.
+			// new one, whole, so that a sorted list puts it in its place.
 			if (AString != "") {
-				if (I < 0) {
-					I = Add("");
-				}
 				S.Append(Name);
 				S.Append(NameValueSeparator);
 				S.Append(AString);
-				this[I] = S.ToString();
+				if (I < 0) {
+					Add(S.ToString());
+				}
+				else {
+					this[I] = S.ToString();
+				}
 			}
 			else {
 				if (I >= 0) {
@@ -860,7 +862,8 @@ namespace DelphiClasses
 
 		public String get_ValueFromIndex(int Index)
 		{
-			if (Index >= 0) {
+			// The value follows the first separator; a line without one has no value.
+			if (Index >= 0 && this[Index].IndexOf(NameValueSeparator) >= 0) {
 				return this[Index].Substring(Names(Index).Length + 1);
 			}
 			else {
@@ -1021,8 +1024,10 @@ namespace DelphiClasses
 			set {
 				if (value != FCaseSensitive) {
 					FCaseSensitive = value;
+					// Sort does nothing while Sorted is set, so the flag is cleared and set again.
 					if (Sorted) {
-						Sort();
+						Sorted = false;
+						Sorted = true;
 					}
 				}
 			}

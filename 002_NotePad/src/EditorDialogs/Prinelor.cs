@@ -549,8 +549,8 @@ namespace GrepFrame
 
 		public override void Execute()
 		{
-			// Any exception, such as a folder that cannot be listed, ends the search silently, and
-			// OnThreadEnd is then not called.
+			// Any other exception than a folder that cannot be listed, which is skipped, ends the
+			// search silently, and OnThreadEnd is then not called.
 			try
 			{
 				DoGrep(Dist);
@@ -578,7 +578,15 @@ namespace GrepFrame
 		public void DoGrep(string dirPathStr)
 		{
 			string[] Files;
-			Files = System.IO.Directory.GetFiles(dirPathStr, Filter);
+			try
+			{
+				Files = System.IO.Directory.GetFiles(dirPathStr, Filter);
+			}
+			catch
+			{
+				// A folder that cannot be listed is skipped with its subfolders.
+				return;
+			}
 			foreach (string Path in Files)
 			{
 				if (!stopped)
@@ -964,7 +972,7 @@ namespace MainForm
 				// ignored, and the program runs without native code.
 				Process.Arguments = @"/delete Prinelor, PublicKeyToken=13f6b05caa9cd5a1";
 				System.Diagnostics.Process.Start(Process).WaitForExit();
-				Process.Arguments = @"Prinelor.exe";
+				Process.Arguments = "\"" + Application.ExecutablePath + "\"";
 				System.Diagnostics.Process.Start(Process).WaitForExit();
 			}
 			catch

@@ -20,7 +20,7 @@ namespace Extenders
 			// default drawing.
 			return (extendee is MenuItem) && !(((MenuItem)extendee).Parent is MainMenu);
 		}
-		public new void Dispose () {
+		protected override void Dispose ( bool disposing ) {
 			if( FCheckBitmap != null ) {
 				FCheckBitmap.Dispose();
 				FCheckBitmap = null;
@@ -29,7 +29,8 @@ namespace Extenders
 				FRadioBitmap.Dispose();
 				FRadioBitmap = null;
 			}
-			base.Dispose ();
+			FFont.Dispose();
+			base.Dispose ( disposing );
 		}
 		private void MeasureItem( MenuItem sender, MeasureItemEventArgs e ) {
 			Font f;
@@ -127,13 +128,16 @@ namespace Extenders
 			// An out-of-range or negative id falls back to the check or radio mark, and only when
 			// the item is checked.
 			if( FImageList!=null && id > -1 && id < FImageList.Images.Count ) {
+				// The image list hands out a new copy each time, which is disposed once it is copied.
+				Image image = FImageList.Images[id];
 				if( (e.State&DrawItemState.Disabled)==0 ) {
 					// A copy is drawn so it can be disposed after drawing without touching the
 					// shared image list or cached marks.
-					img = new Bitmap( FImageList.Images[id] );
+					img = new Bitmap( image );
 				} else {
-					img = CreateDisanabledImage( FImageList.Images[id] );
+					img = CreateDisanabledImage( image );
 				}
+				image.Dispose();
 			} else if( (e.State&DrawItemState.Checked)!=0 ) {
 				if( ((MenuItem)sender).RadioCheck ) {
 					img = new Bitmap( FRadioBitmap );
@@ -231,11 +235,13 @@ namespace Extenders
 		internal static Bitmap GetMenuCheckMark( bool radio ) {
 			Bitmap bmp;
 			bmp = new Bitmap( 16, 16, System.Drawing.Imaging.PixelFormat.Format32bppArgb );
+			Graphics g = Graphics.FromImage(bmp);
 			if( radio ) {
-				ControlPaint.DrawMenuGlyph( Graphics.FromImage(bmp), 0, 0, 16, 16, MenuGlyph.Bullet );
+				ControlPaint.DrawMenuGlyph( g, 0, 0, 16, 16, MenuGlyph.Bullet );
 			} else {
-				ControlPaint.DrawMenuGlyph( Graphics.FromImage(bmp), 0, 0, 16, 16, MenuGlyph.Checkmark );
+				ControlPaint.DrawMenuGlyph( g, 0, 0, 16, 16, MenuGlyph.Checkmark );
 			}
+			g.Dispose();
 			// The top-left pixel is taken as the glyph background, and every pixel of that colour
 			// is replaced by a half-transparent window colour.
 			Color bg = bmp.GetPixel(0,0);

@@ -569,7 +569,7 @@ namespace GrepFrame
 		{
 			base.OnPaint (e);
 			Rectangle	r	= ClientRectangle;
-			e.Graphics.FillRectangle(new SolidBrush(base.BackColor), r);
+			using(SolidBrush brush = new SolidBrush(base.BackColor)) e.Graphics.FillRectangle(brush, r);
 			r	= ClientRectangle;
 			ControlPaint.DrawBorder3D(e.Graphics, r, Border3DStyle.Etched);
 		}
@@ -585,6 +585,7 @@ namespace GrepFrame
 			r.Inflate(-4, -4);
 			rgnNew.Exclude(r);
 			Invalidate(rgnNew);
+			rgnNew.Dispose();
 		}
 		private void contextMenu1_Popup(object sender, EventArgs e)
 		{

@@ -131,8 +131,9 @@ namespace MainForm
 			}
 			catch (Exception E)
 			{
-				// Shows the inner exception's message, with its HelpLink as the caption.
-				E = E.InnerException;
+				// Shows the inner exception's message, with its HelpLink as the caption; an
+				// exception without one shows its own.
+				if (E.InnerException != null) E = E.InnerException;
 				MessageBox.Show(E.Message, E.HelpLink);
 				return false;
 			}

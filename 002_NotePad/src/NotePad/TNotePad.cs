@@ -386,6 +386,7 @@ namespace NotePad
                             graphics2.DrawImage(FOptions.BackgroundImage, rectangle2, 0, 0, FOptions.BackgroundImage.Width, FOptions.BackgroundImage.Height, GraphicsUnit.Pixel, imageAttr);
                         }
                     }
+                    imageAttr.Dispose();
                 }
             }
         }
@@ -675,8 +676,11 @@ namespace NotePad
                     if (FOptions.Font != null)
                     {
                         // The IME font copies the editor font's LOGFONT, so composing text matches
-                        // the text around it. The 32 is passed as the size of that buffer.
-                        Win32API.GetObject((uint)FOptions.Font.ToHfont().ToInt32(), 32, out lf);
+                        // the text around it. The 32 is passed as the size of that buffer. The GDI
+                        // font made for this is deleted afterwards.
+                        uint hFont = (uint)FOptions.Font.ToHfont().ToInt32();
+                        Win32API.GetObject(hFont, 32, out lf);
+                        Win32API.DeleteObject(hFont);
                         lf.lfFaceName = FOptions.Font.Name;
                         Win32API.ImmSetCompositionFont(num3, ref lf);
                     }
@@ -1146,7 +1150,7 @@ namespace NotePad
             {
                 // A zero LParam is the size query, so choosing a word and reordering the selection
                 // happen only on that first call and the second call reuses them.
-                if (m.LParam.ToInt32() == 0)
+                if (m.LParam == IntPtr.Zero)
                 {
                     if (SelectionLength == 0)
                     {
@@ -1179,7 +1183,7 @@ namespace NotePad
                 // null buffer to learn how much memory to allocate. Example: 5 selected chars plus
                 // a terminator give 32 + 6 * 2 = 44 bytes.
                 m.Result = (IntPtr)(32 + array.Length * 2);
-                if (m.LParam.ToInt32() != 0)
+                if (m.LParam != IntPtr.Zero)
                 {
                     lpBuff.dwSize = 32u;
                     lpBuff.dwVersion = 0u;
@@ -1194,7 +1198,7 @@ namespace NotePad
                     // StructureToPtr writes the fixed 32-byte header at the caller's buffer; the
                     // characters go right after it, matching dwStrOffset = 32.
                     Marshal.StructureToPtr(lpBuff, m.LParam, fDeleteOld: true);
-                    Marshal.Copy(array, 0, (IntPtr)(m.LParam.ToInt32() + 32), array.Length);
+                    Marshal.Copy(array, 0, (IntPtr)(m.LParam.ToInt64() + 32), array.Length);
                 }
             }
             else if (m.WParam == (IntPtr)5)

@@ -254,6 +254,8 @@ namespace NotePad {
 
 					int nLeft = nAnkCount * FFontWidth + FDocArea.Left;
 					e.Graphics.DrawString(Convert.ToString(chr), cFont, cBrush, new PointF(nLeft, nTop));
+					if (cFont != FFont)
+						cFont.Dispose();
 
 					// Printable ASCII and half-width katakana take one cell; anything else takes
 					// two.

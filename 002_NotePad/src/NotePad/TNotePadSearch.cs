@@ -25,10 +25,11 @@ namespace NotePad
 
       static Regex FRegEx=new Regex("");
       /// <summary>
-      /// Escapes every ASCII punctuation character with a backslash so plain-text searches match
+      /// Escapes every ASCII punctuation character but the underscore, a word character that the
+      /// regex engine refuses to see escaped, with a backslash so plain-text searches match
       /// literally; "a.b" becomes "a\.b".
       /// </summary>
-      static Regex FRegFromString=new Regex(@"([\!-\/\:-\@\[-\`\{-\~])",RegexOptions.Singleline|RegexOptions.IgnoreCase|RegexOptions.Compiled);
+      static Regex FRegFromString=new Regex(@"([\!-\/\:-\@\[-\^\`\{-\~])",RegexOptions.Singleline|RegexOptions.IgnoreCase|RegexOptions.Compiled);
       /// <summary>
       /// Doubles each "$" in a plain replacement so Match.Result inserts it literally; "$5" becomes
       /// "$$5".
@@ -168,13 +169,23 @@ namespace NotePad
             RO= RO | RegexOptions.RightToLeft;
 
          // The regex is rebuilt only when the pattern or options change, and the editor repaints
-         // so highlights follow the new pattern.
+         // so highlights follow the new pattern. A bad pattern ends in a message box and a false
+         // result.
          if ((FRegEx.ToString()!=AFindString)||(FRegEx.Options!=RO))
          {
-            FRegEx=new Regex(AFindString,RO);
-            // The highlight regex keeps only IgnoreCase, Multiline and Compiled, so its Matches
-            // come back in ascending order whatever the search direction.
-            FHighlightRegEx=new Regex(AFindString,RO & (RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled));
+            try
+            {
+               FRegEx=new Regex(AFindString,RO);
+               // The highlight regex keeps only IgnoreCase, Multiline and Compiled, so its Matches
+               // come back in ascending order whatever the search direction.
+               FHighlightRegEx=new Regex(AFindString,RO & (RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled));
+            }
+            catch(Exception E)
+            {
+               System.Windows.Forms.MessageBox.Show(E.Message,E.HelpLink);
+               FEditor=null;
+               return false;
+            }
             FEditor.Invalidate();
          }
 
@@ -221,8 +232,17 @@ namespace NotePad
 
          if ((FRegEx.ToString()!=AFindString)||(FRegEx.Options!=RO))
          {
-            FRegEx=new Regex(AFindString,RO);
-            FHighlightRegEx=new Regex(AFindString,RO & (RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled));
+            try
+            {
+               FRegEx=new Regex(AFindString,RO);
+               FHighlightRegEx=new Regex(AFindString,RO & (RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled));
+            }
+            catch(Exception E)
+            {
+               System.Windows.Forms.MessageBox.Show(E.Message,E.HelpLink);
+               FEditor=null;
+               return 0;
+            }
             FEditor.Invalidate();
          }
 
@@ -290,7 +310,9 @@ namespace NotePad
                }
                else
                {
-                  if (MessageBox.Show(FEditor.SelectedText+"\r\nを\r\n"+X+"\r\nに置き換えますか？",AppName,MessageBoxButtons.YesNoCancel,MessageBoxIcon.Question)==DialogResult.Yes)
+                  // Yes replaces this hit, No skips it, and Cancel stops the loop.
+                  DialogResult Answer=MessageBox.Show(FEditor.SelectedText+"\r\nを\r\n"+X+"\r\nに置き換えますか？",AppName,MessageBoxButtons.YesNoCancel,MessageBoxIcon.Question);
+                  if (Answer==DialogResult.Yes)
                   {
                      if (FsoDown)
                         FEditor.SelectedText=X;
@@ -303,7 +325,7 @@ namespace NotePad
                      Replaced++;
                      FEditor.Update();
                   }
-                  else
+                  else if (Answer==DialogResult.Cancel)
                      break;
                }
             }

@@ -771,10 +771,10 @@ namespace EditorDialogs.Classes{
                 // An empty colour means no colour is set for that kind, shown as a red slash
                 // instead of a fill.
                 if (c.IsEmpty) {//登録してない時は斜線で表示
-                    e.Graphics.DrawLine(new Pen(Color.Red), e.Bounds.Right - 1, e.Bounds.Top + 1,
+                    e.Graphics.DrawLine(Pens.Red, e.Bounds.Right - 1, e.Bounds.Top + 1,
                                                             e.Bounds.Left + 1, e.Bounds.Bottom - 1);
                 }
-                else e.Graphics.FillRectangle(new SolidBrush(c), e.Bounds);
+                else using (SolidBrush brush = new SolidBrush(c)) e.Graphics.FillRectangle(brush, e.Bounds);
             }
         }
 

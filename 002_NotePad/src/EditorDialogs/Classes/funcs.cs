@@ -14,7 +14,9 @@ namespace EditorDialogs.Classes
         public static Font TryToGetFont(string AName, float ASize)
         {
             ASize = Math.Max(ASize, 6);
-            FontFamily[] ffList = (new InstalledFontCollection().Families);
+            InstalledFontCollection fonts = new InstalledFontCollection();
+            FontFamily[] ffList = fonts.Families;
+            fonts.Dispose();
             FontFamily ff = null;
             for (int f = 0; f <= ffList.Length - 1; f++)
             {

@@ -77,6 +77,9 @@ namespace NotePad.Classes.Win32API
 
 		[DllImport(gdi32)]
 		internal static extern uint SelectObject(uint DC,uint p2);
+
+		[DllImport(gdi32)]
+		internal static extern bool DeleteObject(uint p1);
 		
 		[DllImport(gdi32,CharSet=CharSet.Auto)]
 		internal static extern bool GetTextMetrics(
@@ -172,13 +175,15 @@ namespace NotePad.Classes.Win32API
 				TTextMetric tm;
 				TSize size;
 
-				// ToHfont makes a new GDI font, and nothing shown here frees it after it is
-				// selected.
+				// ToHfont makes a new GDI font, which is put out of the DC and deleted once it is
+				// measured.
 				uint hFont = (uint)(font.ToHfont()).ToInt32();
 
-				SelectObject( dc, hFont);
+				uint hOldFont = SelectObject( dc, hFont);
 				GetTextMetrics( dc, out tm);
 				GetTextExtentPoint32( dc, "0", 1, out size);
+				SelectObject( dc, hOldFont);
+				DeleteObject( hFont);
 
 				// The wider of the average char width and the width of "0" is taken. For example,
 				// an average of 7 and a "0" of 8 gives 8.
