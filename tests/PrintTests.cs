@@ -33,6 +33,13 @@ namespace Tests
 		/// <summary>Opens print preview and counts the pages its document draws.</summary>
 		private static int PreviewPages(TPrinelorTabForm form)
 		{
+			PreviewPageInfo[] infos;
+			return PreviewPages(form, out infos);
+		}
+
+		private static int PreviewPages(TPrinelorTabForm form, out PreviewPageInfo[] infos)
+		{
+			PreviewPageInfo[] pageInfos = null;
 			int pages = 0;
 			TestRun.Answer<PrintPreviewDialog>(() => TestRun.Item(form, "menuPrintPreview").PerformClick(), delegate(PrintPreviewDialog dialog) {
 				PreviewPrintController controller = new PreviewPrintController();
@@ -40,9 +47,11 @@ namespace Tests
 				dialog.Document.PrintController = controller;
 				dialog.Document.Print();
 				dialog.Document.PrintController = shown;
-				pages = controller.GetPreviewPageInfo().Length;
+				pageInfos = controller.GetPreviewPageInfo();
+				pages = pageInfos.Length;
 				dialog.Close();
 			});
+			infos = pageInfos;
 			return pages;
 		}
 
@@ -54,6 +63,20 @@ namespace Tests
 			Assert.True(PreviewPages(form) > 1);
 			TestRun.EditorWith(form, Lines(3));
 			Assert.Equal(1, PreviewPages(form));
+			int mode = TNotePadPrint.PrintMode;
+			TNotePadPrint.PrintMode = 3;
+			try {
+				PreviewPageInfo[] infos;
+				PreviewPages(form, out infos);
+				// The back colour fills the whole area inside the margins, up to its far corner.
+				System.Drawing.Bitmap page = new System.Drawing.Bitmap(infos[0].Image);
+				Margins margins = Document().DefaultPageSettings.Margins;
+				int back = form.GetActiveEditor().Options.BackColor.ToArgb();
+				Assert.Equal(back, page.GetPixel(margins.Left + 2, margins.Top + 2).ToArgb());
+				Assert.Equal(back, page.GetPixel(page.Width - margins.Right - 3, page.Height - margins.Bottom - 3).ToArgb());
+			} finally {
+				TNotePadPrint.PrintMode = mode;
+			}
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using EditorDialogs;
 using EncodingOperation;
@@ -55,6 +56,9 @@ namespace Tests
 			Assert.StartsWith("コンパイル完了", shown);
 			TNotePad editor = TestRun.EditorWith(form, "compiled");
 			TestRun.Answer<CompiledForm>(() => TestRun.Item(form, "MenuRegCompiled").PerformClick(), delegate(CompiledForm dialog) {
+				// The path slots keep their file chooser button.
+				object slots = ((PropertyGrid)TestRun.Field(dialog, "propertyGrid1")).SelectedObject;
+				Assert.Contains(System.ComponentModel.TypeDescriptor.GetProperties(slots).Cast<System.ComponentModel.PropertyDescriptor>(), slot => slot.GetEditor(typeof(System.Drawing.Design.UITypeEditor)) != null);
 				string[] names = dialog.PathNames;
 				names[0] = dll;
 				dialog.PathNames = names;

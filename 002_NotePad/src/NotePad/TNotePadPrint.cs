@@ -182,6 +182,7 @@ namespace NotePad {
 									cGraphics.DrawImage(cImage, cRect, 0, 0, cImage.Width, cImage.Height, GraphicsUnit.Pixel, cImageAttributes);
 								}
 							}
+							cImageAttributes.Dispose();
 						}
 					}
 				}
