@@ -30,28 +30,19 @@ namespace Tests
 			return text.ToString();
 		}
 
-		/// <summary>Opens print preview and counts the pages its document draws.</summary>
-		private static int PreviewPages(TPrinelorTabForm form)
+		/// <summary>Opens print preview and returns the pages its document draws.</summary>
+		private static PreviewPageInfo[] PreviewPages(TPrinelorTabForm form)
 		{
-			PreviewPageInfo[] infos;
-			return PreviewPages(form, out infos);
-		}
-
-		private static int PreviewPages(TPrinelorTabForm form, out PreviewPageInfo[] infos)
-		{
-			PreviewPageInfo[] pageInfos = null;
-			int pages = 0;
+			PreviewPageInfo[] pages = null;
 			TestRun.Answer<PrintPreviewDialog>(() => TestRun.Item(form, "menuPrintPreview").PerformClick(), delegate(PrintPreviewDialog dialog) {
 				PreviewPrintController controller = new PreviewPrintController();
 				PrintController shown = dialog.Document.PrintController;
 				dialog.Document.PrintController = controller;
 				dialog.Document.Print();
 				dialog.Document.PrintController = shown;
-				pageInfos = controller.GetPreviewPageInfo();
-				pages = pageInfos.Length;
+				pages = controller.GetPreviewPageInfo();
 				dialog.Close();
 			});
-			infos = pageInfos;
 			return pages;
 		}
 
@@ -60,16 +51,14 @@ namespace Tests
 		{
 			TPrinelorTabForm form = TestRun.NewMainForm();
 			TestRun.EditorWith(form, Lines(300));
-			Assert.True(PreviewPages(form) > 1);
+			Assert.True(PreviewPages(form).Length > 1);
 			TestRun.EditorWith(form, Lines(3));
-			Assert.Equal(1, PreviewPages(form));
+			Assert.Single(PreviewPages(form));
 			int mode = TNotePadPrint.PrintMode;
 			TNotePadPrint.PrintMode = 3;
 			try {
-				PreviewPageInfo[] infos;
-				PreviewPages(form, out infos);
 				// The back colour fills the whole area inside the margins, up to its far corner.
-				System.Drawing.Bitmap page = new System.Drawing.Bitmap(infos[0].Image);
+				System.Drawing.Bitmap page = new System.Drawing.Bitmap(PreviewPages(form)[0].Image);
 				Margins margins = Document().DefaultPageSettings.Margins;
 				int back = form.GetActiveEditor().Options.BackColor.ToArgb();
 				Assert.Equal(back, page.GetPixel(margins.Left + 2, margins.Top + 2).ToArgb());
