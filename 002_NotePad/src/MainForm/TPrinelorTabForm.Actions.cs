@@ -13,11 +13,6 @@ namespace MainForm
 {
 	internal partial class TPrinelorTabForm : Form
 	{
-
-
-
-
-
 		/// <summary>
 		/// This is called with false when the active tab is not an editor. Paste and the other
 		/// clipboard commands have their own setters below.
