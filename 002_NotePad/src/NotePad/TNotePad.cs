@@ -252,10 +252,10 @@ namespace NotePad
         {
             // The bar holds the row count's digit count plus one column. Example: 1234 rows need
             // (4 + 1) * FFontWidth. It collapses to 0 when the bar is hidden.
-            int num = (FStr.Count.ToString().Length + 1) * FFontWidth * FShowLeftBar;
-            if (num != FLeftBarWidth)
+            int width = (FStr.Count.ToString().Length + 1) * FFontWidth * FShowLeftBar;
+            if (width != FLeftBarWidth)
             {
-                FLeftBarWidth = num;
+                FLeftBarWidth = width;
                 Invalidate();
             }
         }
@@ -299,10 +299,10 @@ namespace NotePad
             }
             Rectangle lpRect;
             Win32API.GetClientRect(base.Handle, out lpRect);
-            Rectangle rhs = Screen.GetBounds(this);
+            Rectangle screenRect = Screen.GetBounds(this);
             // The buffers cover the whole screen, so most resizes reuse them without creating them
             // again.
-            Rectangle rectangle = Rectangle.Union(rhs, lpRect);
+            Rectangle bufferRect = Rectangle.Union(screenRect, lpRect);
             using (Graphics graphics = base.CreateGraphics())
             {
                 if (FGraphic!=null)
@@ -317,14 +317,14 @@ namespace NotePad
                 {
                     FFlip.Dispose();
                 }
-                FBitmap = new Bitmap(rectangle.Width, rectangle.Height, graphics);
-                FFlip = new Bitmap(rectangle.Width, rectangle.Height, graphics);
+                FBitmap = new Bitmap(bufferRect.Width, bufferRect.Height, graphics);
+                FFlip = new Bitmap(bufferRect.Width, bufferRect.Height, graphics);
                 FGraphic = Graphics.FromImage(FFlip);
             }
-            using (Graphics graphics2 = Graphics.FromImage(FBitmap))
+            using (Graphics bitmapGraphics = Graphics.FromImage(FBitmap))
             {
-                Rectangle rectangle2 = default(Rectangle);
-                graphics2.FillRectangle(FBackBrush, rectangle);
+                Rectangle tileRect = default(Rectangle);
+                bitmapGraphics.FillRectangle(FBackBrush, bufferRect);
                 if (FOptions.BackgroundImage != null)
                 {
                     // The matrix keeps the colours and scales alpha to 0.45, so the tiled
@@ -374,16 +374,16 @@ namespace NotePad
                     });
                     ImageAttributes imageAttr = new ImageAttributes();
                     imageAttr.SetColorMatrix(newColorMatrix);
-                    int num = rectangle.Width / FOptions.BackgroundImage.Width;
-                    int num2 = rectangle.Height / FOptions.BackgroundImage.Height;
+                    int columns = bufferRect.Width / FOptions.BackgroundImage.Width;
+                    int rows = bufferRect.Height / FOptions.BackgroundImage.Height;
                     // The bounds are inclusive, so one extra partial tile fills the right and
                     // bottom edges.
-                    for (int i = 0; i <= num; i++)
+                    for (int i = 0; i <= columns; i++)
                     {
-                        for (int j = 0; j <= num2; j++)
+                        for (int j = 0; j <= rows; j++)
                         {
-                            rectangle2 = new Rectangle(i * FOptions.BackgroundImage.Width, j * FOptions.BackgroundImage.Height, FOptions.BackgroundImage.Width, FOptions.BackgroundImage.Height);
-                            graphics2.DrawImage(FOptions.BackgroundImage, rectangle2, 0, 0, FOptions.BackgroundImage.Width, FOptions.BackgroundImage.Height, GraphicsUnit.Pixel, imageAttr);
+                            tileRect = new Rectangle(i * FOptions.BackgroundImage.Width, j * FOptions.BackgroundImage.Height, FOptions.BackgroundImage.Width, FOptions.BackgroundImage.Height);
+                            bitmapGraphics.DrawImage(FOptions.BackgroundImage, tileRect, 0, 0, FOptions.BackgroundImage.Width, FOptions.BackgroundImage.Height, GraphicsUnit.Pixel, imageAttr);
                         }
                     }
                     imageAttr.Dispose();
@@ -497,10 +497,10 @@ namespace NotePad
             for (lineIndex = Math.Min(FStr.Count - 1, FStr.ChangeEnd); FStr[lineIndex].LineEnd == TLineEnd.leWrap; lineIndex++)
             {
             }
-            int num = tNotePadParser.ParseRange(start, lineIndex);
+            int parsedTo = tNotePadParser.ParseRange(start, lineIndex);
             // ParseRange returns how far parsing reached. Going beyond the changed rows means the
             // colouring of later lines may have changed, so the whole control repaints.
-            if (num > FStr.ChangeEnd + 1)
+            if (parsedTo > FStr.ChangeEnd + 1)
             {
                 Invalidate();
             }
@@ -508,43 +508,42 @@ namespace NotePad
 
         private void StringOnChanged(object Sender, EventArgs e)
         {
-            bool flag = FStr.Count != FStr.CountBeforeChanged;
-            if (flag)
+            bool countChanged = FStr.Count != FStr.CountBeforeChanged;
+            if (countChanged)
             {
                 CalcLeftBar();
             }
             initScroll();
-            int num2 = FFirstVisibleLine;
-            int num3 = FFirstVisibleByte;
-            int num4 = FStr.SelEndPos.Y;
-            int num5 = FStr.SelEndPos.X;
-            num5 = FStr.GetCaretX(num5, num4);
+            int firstLine = FFirstVisibleLine;
+            int firstByte = FFirstVisibleByte;
+            int caretLine = FStr.SelEndPos.Y;
+            int caretX = FStr.GetCaretX(FStr.SelEndPos.X, caretLine);
             // The view keeps a 3-row margin around the caret. Example: with 20 visible rows
             // starting at 0, a caret on row 17 scrolls the top to 17 + 4 - 20 = 1.
-            if (num4 < FFirstVisibleLine + 3 && FFirstVisibleLine > 0)
+            if (caretLine < FFirstVisibleLine + 3 && FFirstVisibleLine > 0)
             {
-                num2 = Math.Max(0, num4 - 2);
+                firstLine = Math.Max(0, caretLine - 2);
             }
-            else if (num4 > FFirstVisibleLine + FVisibleLineCount - 4 && FFirstVisibleLine < FStr.Count - FVisibleLineCount + 3)
+            else if (caretLine > FFirstVisibleLine + FVisibleLineCount - 4 && FFirstVisibleLine < FStr.Count - FVisibleLineCount + 3)
             {
-                num2 = Math.Max(0, num4 + 4 - FVisibleLineCount);
+                firstLine = Math.Max(0, caretLine + 4 - FVisibleLineCount);
             }
-            num2 = Math.Min(num2, FStr.Count - 1);
+            firstLine = Math.Min(firstLine, FStr.Count - 1);
             // The same 3-column margin applies horizontally, measured in display columns from
             // GetCaretX so tabs count at their expanded width.
-            if (num5 < FFirstVisibleByte + 3 && FFirstVisibleByte > 0)
+            if (caretX < FFirstVisibleByte + 3 && FFirstVisibleByte > 0)
             {
-                num3 = Math.Max(0, num5 - 2);
+                firstByte = Math.Max(0, caretX - 2);
             }
-            else if (num5 > FFirstVisibleByte + FVisibleByteCount - 4 && FFirstVisibleByte < FStr.WrapByte - FVisibleByteCount + 3)
+            else if (caretX > FFirstVisibleByte + FVisibleByteCount - 4 && FFirstVisibleByte < FStr.WrapByte - FVisibleByteCount + 3)
             {
-                num3 = Math.Max(0, num5 + 4 - FVisibleByteCount);
+                firstByte = Math.Max(0, caretX + 4 - FVisibleByteCount);
             }
-            num3 = Math.Min(num3, FStr.WrapByte - 1);
-            if (FFirstVisibleLine != num2 || FFirstVisibleByte != num3)
+            firstByte = Math.Min(firstByte, FStr.WrapByte - 1);
+            if (FFirstVisibleLine != firstLine || FFirstVisibleByte != firstByte)
             {
-                FFirstVisibleLine = num2;
-                FFirstVisibleByte = num3;
+                FFirstVisibleLine = firstLine;
+                FFirstVisibleByte = firstByte;
                 initScroll();
                 Invalidate();
                 if (FOnChanged != null)
@@ -555,19 +554,19 @@ namespace NotePad
             else
             {
                 int changeStart = FStr.ChangeStart;
-                int num6 = Math.Min(FStr.ChangeEnd, FStr.Count - 1);
+                int changeEnd = Math.Min(FStr.ChangeEnd, FStr.Count - 1);
                 // When the line count is unchanged, only the changed rows and any wrapped
                 // continuation rows below them are repainted. A change in line count shifts every
                 // row below it, so everything repaints.
-                if (!flag)
+                if (!countChanged)
                 {
-                    // num7 counts the changed last row plus the wrapped rows that follow it, up to
+                    // rowCount counts the changed last row plus the wrapped rows that follow it, up to
                     // the first row that ends a real line.
-                    int num7 = 0;
+                    int rowCount = 0;
                     while (true)
                     {
-                        num7++;
-                        TLineData tLineData = FStr[num6 + num7 - 1];
+                        rowCount++;
+                        TLineData tLineData = FStr[changeEnd + rowCount - 1];
                         if (tLineData.LineEnd != TLineEnd.leWrap)
                         {
                             break;
@@ -576,7 +575,7 @@ namespace NotePad
                     // The repaint area starts at the first changed row, shifted down one row when
                     // the ruler is shown.
                     int y = (changeStart - FFirstVisibleLine + FShowRuler) * FLineHeight;
-                    Rectangle rect = new Rectangle(0, y, base.ClientSize.Width, FLineHeight * (num6 - changeStart + num7 + 1));
+                    Rectangle rect = new Rectangle(0, y, base.ClientSize.Width, FLineHeight * (changeEnd - changeStart + rowCount + 1));
                     Invalidate(rect);
                     if (FOnChanged != null)
                     {
@@ -595,7 +594,7 @@ namespace NotePad
             }
         }
 
-        private void StringOnModified(object Sendeer, EventArgs e)
+        private void StringOnModified(object Sender, EventArgs e)
         {
             if (!FModified)
             {
@@ -610,8 +609,8 @@ namespace NotePad
         private void initCaretPosition()
         {
             Point pos;
-            int num;
-            int num2;
+            int x;
+            int y;
             if (FDraging == true)
             {
                 pos = FDragCaret;
@@ -619,17 +618,17 @@ namespace NotePad
                 pos.Y -= FFirstVisibleLine;
                 // The caret sits one pixel left of the character cell. Its vertical position
                 // includes half the line margin, the same offset the text is drawn with.
-                num = pos.X * FFontWidth + FLeftBarWidth + 6 - 1;
-                num2 = (pos.Y + FShowRuler) * FLineHeight + FOptions.LineMargin / 2;
+                x = pos.X * FFontWidth + FLeftBarWidth + 6 - 1;
+                y = (pos.Y + FShowRuler) * FLineHeight + FOptions.LineMargin / 2;
                 if (pos.X >= 0 && pos.Y >= 0)
                 {
-                    Win32API.SetCaretPos(num, num2);
+                    Win32API.SetCaretPos(x, y);
                     // ShowCaret fails when the caret was destroyed, as it is on focus loss, so the
                     // caret is recreated at the line's font height and shown again.
                     while (Win32API.ShowCaret(base.Handle) == false)
                     {
                         Win32API.CreateCaret(base.Handle, 0u, 0, FOptions.Font.Height);
-                        Win32API.SetCaretPos(num, num2);
+                        Win32API.SetCaretPos(x, y);
                     }
                     FCaretHided = false;
                 }
@@ -639,39 +638,39 @@ namespace NotePad
                 pos = FStr.SelEndPos;
                 pos.X = FStr.GetCaretX(pos.X, pos.Y) - FFirstVisibleByte;
                 pos.Y -= FFirstVisibleLine;
-                num = pos.X * FFontWidth + FLeftBarWidth + 6 - 1;
-                num2 = (pos.Y + FShowRuler) * FLineHeight + FOptions.LineMargin / 2;
+                x = pos.X * FFontWidth + FLeftBarWidth + 6 - 1;
+                y = (pos.Y + FShowRuler) * FLineHeight + FOptions.LineMargin / 2;
                 // The normal caret is shown only while focused. The drag caret above is shown
                 // without focus, since it tracks the drop point.
                 if (pos.X >= 0 && pos.Y >= 0 && Focused)
                 {
-                    Win32API.SetCaretPos(num, num2);
+                    Win32API.SetCaretPos(x, y);
                     while (Win32API.ShowCaret(base.Handle) == false)
                     {
                         Win32API.CreateCaret(base.Handle, 0u, 0, FOptions.Font.Height);
-                        Win32API.SetCaretPos(num, num2);
+                        Win32API.SetCaretPos(x, y);
                     }
                     FCaretHided = false;
                 }
-                int num3;
+                int hIMC;
                 // The IME composition window follows the caret. CFS_POINT (style 2) places it, and
                 // CFS_RECT (style 1) then bounds it to the client area minus one column.
-                if ((num3 = Win32API.ImmGetContext(base.Handle)) != 0)
+                if ((hIMC = Win32API.ImmGetContext(base.Handle)) != 0)
                 {
                     TCompositionForm lpCompositionForm;
                     lpCompositionForm = default(TCompositionForm);
                     lpCompositionForm.dwStyle = 2u;
-                    lpCompositionForm.ptCurrentPos.x = num;
-                    lpCompositionForm.ptCurrentPos.y = num2;
-                    Win32API.ImmSetCompositionWindow(num3, ref lpCompositionForm);
+                    lpCompositionForm.ptCurrentPos.x = x;
+                    lpCompositionForm.ptCurrentPos.y = y;
+                    Win32API.ImmSetCompositionWindow(hIMC, ref lpCompositionForm);
                     lpCompositionForm.dwStyle = 1u;
-                    Win32API.ImmGetCompositionWindow(num3, out lpCompositionForm);
+                    Win32API.ImmGetCompositionWindow(hIMC, out lpCompositionForm);
                     lpCompositionForm.dwStyle = 1u;
                     lpCompositionForm.rcArea.left = 0;
                     lpCompositionForm.rcArea.top = 0;
                     lpCompositionForm.rcArea.bottom = base.ClientSize.Height;
                     lpCompositionForm.rcArea.right = Math.Max(0, base.ClientSize.Width - FFontWidth);
-                    Win32API.ImmSetCompositionWindow(num3, ref lpCompositionForm);
+                    Win32API.ImmSetCompositionWindow(hIMC, ref lpCompositionForm);
                     TLogFont lf;
                     if (FOptions.Font != null)
                     {
@@ -682,9 +681,9 @@ namespace NotePad
                         Win32API.GetObject(hFont, 32, out lf);
                         Win32API.DeleteObject(hFont);
                         lf.lfFaceName = FOptions.Font.Name;
-                        Win32API.ImmSetCompositionFont(num3, ref lf);
+                        Win32API.ImmSetCompositionFont(hIMC, ref lf);
                     }
-                    Win32API.ImmReleaseContext(base.Handle, num3);
+                    Win32API.ImmReleaseContext(base.Handle, hIMC);
                 }
             }
         }
@@ -695,38 +694,38 @@ namespace NotePad
             {
                 return false;
             }
-            int num;
+            int wrapByte;
             switch (FWordWrap)
             {
                 // Wrapping at the right edge clamps the wrap to the window width minus 3 columns
                 // and resets horizontal scroll, since nothing can extend past the edge.
                 case TWordWrap.Right:
                     FFirstVisibleByte = 0;
-                    num = (base.ClientSize.Width - (FLeftBarWidth + 6)) / FFontWidth - 3;
+                    wrapByte = (base.ClientSize.Width - (FLeftBarWidth + 6)) / FFontWidth - 3;
                     break;
                 case TWordWrap.Count:
-                    num = FWordWrapCount;
+                    wrapByte = FWordWrapCount;
                     break;
                 default:
-                    num = TNotePadString.MAX_WRAPBYTE;
+                    wrapByte = TNotePadString.MAX_WRAPBYTE;
                     break;
             }
             // Every wrap mode is clamped to the MIN_WRAPBYTE to MAX_WRAPBYTE range that the string
             // model accepts.
-            num = Math.Max(TNotePadString.MIN_WRAPBYTE, Math.Min(TNotePadString.MAX_WRAPBYTE, num));
+            wrapByte = Math.Max(TNotePadString.MIN_WRAPBYTE, Math.Min(TNotePadString.MAX_WRAPBYTE, wrapByte));
             // Returning false when the width is unchanged lets OnPaint draw normally. A true
             // return means the rewrap has already invalidated the control and this paint is
             // skipped.
-            if (FStr.WrapByte == num)
+            if (FStr.WrapByte == wrapByte)
             {
                 return false;
             }
             FStr.BeginUpdate();
-            FStr.WrapByte = num;
+            FStr.WrapByte = wrapByte;
             CalcLeftBar();
             // When the wrapped text fits the window, horizontal scroll is reset, because there is
             // nothing left to scroll to.
-            if (num < (base.ClientSize.Width - (FLeftBarWidth + 6)) / FFontWidth)
+            if (wrapByte < (base.ClientSize.Width - (FLeftBarWidth + 6)) / FFontWidth)
             {
                 FFirstVisibleByte = 0;
             }
@@ -1006,10 +1005,10 @@ namespace NotePad
             }
             // Horizontal scrolling stops 3 columns past WrapByte - FVisibleByteCount, so the last
             // column can move inside the scroll margin.
-            int num = Math.Max(0, Math.Min(FFirstVisibleByte + delta, FStr.WrapByte - FVisibleByteCount + 3));
-            if (num != FFirstVisibleByte)
+            int firstVisible = Math.Max(0, Math.Min(FFirstVisibleByte + delta, FStr.WrapByte - FVisibleByteCount + 3));
+            if (firstVisible != FFirstVisibleByte)
             {
-                FFirstVisibleByte = num;
+                FFirstVisibleByte = firstVisible;
                 initScroll();
                 Invalidate();
             }
@@ -1056,10 +1055,10 @@ namespace NotePad
             }
             // Vertical scrolling stops when the last line is 3 rows above the bottom, matching the
             // margin used in StringOnChanged.
-            int num = Math.Max(0, Math.Min(FFirstVisibleLine + delta, FStr.Count - FVisibleLineCount + 3));
-            if (num != FFirstVisibleLine)
+            int firstVisible = Math.Max(0, Math.Min(FFirstVisibleLine + delta, FStr.Count - FVisibleLineCount + 3));
+            if (firstVisible != FFirstVisibleLine)
             {
-                FFirstVisibleLine = num;
+                FFirstVisibleLine = firstVisible;
                 initScroll();
                 Invalidate();
             }
@@ -1172,23 +1171,23 @@ namespace NotePad
                 }
                 string selectedText = SelectedText;
                 // The reconvert buffer carries the text as UTF-16 with a terminating null, so the
-                // array is one char longer than the selection.
-                char[] array = new char[selectedText.Length + 1];
+                // chars is one char longer than the selection.
+                char[] chars = new char[selectedText.Length + 1];
                 for (int i = 0; i < selectedText.Length; i++)
                 {
-                    array[i] = selectedText[i];
+                    chars[i] = selectedText[i];
                 }
-                array[selectedText.Length] = '\0';
+                chars[selectedText.Length] = '\0';
                 // The size is reported even when LParam is zero, because the IME first asks with a
                 // null buffer to learn how much memory to allocate. Example: 5 selected chars plus
                 // a terminator give 32 + 6 * 2 = 44 bytes.
-                m.Result = (IntPtr)(32 + array.Length * 2);
+                m.Result = (IntPtr)(32 + chars.Length * 2);
                 if (m.LParam != IntPtr.Zero)
                 {
                     lpBuff.dwSize = 32u;
                     lpBuff.dwVersion = 0u;
                     lpBuff.dwStrOffset = 32u;
-                    lpBuff.dwStrLen = (uint)array.Length;
+                    lpBuff.dwStrLen = (uint)chars.Length;
                     lpBuff.dwCompStrOffset = 0u;
                     // The composition and target ranges both cover the whole selection from offset
                     // 0, so the IME reconverts exactly the selected text.
@@ -1198,7 +1197,7 @@ namespace NotePad
                     // StructureToPtr writes the fixed 32-byte header at the caller's buffer; the
                     // characters go right after it, matching dwStrOffset = 32.
                     Marshal.StructureToPtr(lpBuff, m.LParam, fDeleteOld: true);
-                    Marshal.Copy(array, 0, (IntPtr)(m.LParam.ToInt64() + 32), array.Length);
+                    Marshal.Copy(chars, 0, (IntPtr)(m.LParam.ToInt64() + 32), chars.Length);
                 }
             }
             else if (m.WParam == (IntPtr)5)
@@ -1413,7 +1412,7 @@ namespace NotePad
             set
             {
                 // Reference comparison: setting the same mode object again skips the full reparse.
-                if ((object)FCurrentMode == (object)value)
+                if (FCurrentMode == value)
                 {
                     return;
                 }
@@ -1439,8 +1438,8 @@ namespace NotePad
                 if (mouseWheelScrollLines == -1)
                 {
                     m.WParam = (IntPtr)2;
-                    int num = e.Delta / 120;
-                    for (int i = 1; i <= num; i++)
+                    int pages = e.Delta / 120;
+                    for (int i = 1; i <= pages; i++)
                     {
                         WMVScroll(ref m);
                     }
@@ -1461,8 +1460,8 @@ namespace NotePad
             else if (mouseWheelScrollLines == -1)
             {
                 m.WParam = (IntPtr)3;
-                int num = -e.Delta / 120;
-                for (int i = 1; i <= num; i++)
+                int pages = -e.Delta / 120;
+                for (int i = 1; i <= pages; i++)
                 {
                     WMVScroll(ref m);
                 }
@@ -1665,22 +1664,22 @@ namespace NotePad
                         FStr.SelStartPos = FDragCaret;
                         FStr.SelEndtoSelStart();
                         FStr.RedrawCurrent();
-                        int num = FStr.SelStart;
+                        int dropStart = FStr.SelStart;
                         FStr.SelStartPos = selStartPos;
                         FStr.SelEndPos = selEndPos;
                         // When the drop point lies after the dragged text, deleting that text
                         // first shifts the target left by its length. Example: 4 chars dragged
                         // from 10..14 to offset 20 land at 16.
-                        if (num >= Math.Max(FStr.SelStart, FStr.SelEnd) && FDDString != null)
+                        if (dropStart >= Math.Max(FStr.SelStart, FStr.SelEnd) && FDDString != null)
                         {
-                            num -= FDDString.Length;
+                            dropStart -= FDDString.Length;
                         }
                         FStr.SelText = "";
-                        FStr.SelStart = num;
+                        FStr.SelStart = dropStart;
                         FStr.SelEndtoSelStart();
                         FStr.RedrawCurrent();
                         FStr.SelText = FDDString;
-                        FStr.SelStart = num;
+                        FStr.SelStart = dropStart;
                         FStr.RedrawCurrent();
                         FStr.EndUpdate();
                     }
@@ -1758,27 +1757,27 @@ namespace NotePad
                     break;
                 case Keys.Right:
                     {
-                        Point selEndPos4 = FStr.SelEndPos;
-                        TLineData tLineData4 = FStr[selEndPos4.Y];
-                        if (selEndPos4.X < tLineData4.Length)
+                        Point selEndPos = FStr.SelEndPos;
+                        TLineData tLineData = FStr[selEndPos.Y];
+                        if (selEndPos.X < tLineData.Length)
                         {
-                            selEndPos4.X++;
+                            selEndPos.X++;
                         }
-                        else if (selEndPos4.Y < FStr.Count - 1)
+                        else if (selEndPos.Y < FStr.Count - 1)
                         {
-                            selEndPos4.Y++;
-                            selEndPos4.X = 0;
+                            selEndPos.Y++;
+                            selEndPos.X = 0;
                         }
-                        else if (e.Shift || FStr.SelStartPos == selEndPos4)
+                        else if (e.Shift || FStr.SelStartPos == selEndPos)
                         {
                             e.Handled = true;
                             return;
                         }
                         FStr.BeginUpdate();
-                        FStr.SelEndPos = selEndPos4;
+                        FStr.SelEndPos = selEndPos;
                         if (!e.Shift)
                         {
-                            FStr.SelStartPos = selEndPos4;
+                            FStr.SelStartPos = selEndPos;
                         }
                         FStr.RedrawCurrent();
                         FStr.EndUpdate();
@@ -1816,11 +1815,11 @@ namespace NotePad
                     }
                 case Keys.Down:
                     {
-                        Point selEndPos2 = FStr.SelEndPos;
-                        TLineData tLineData2 = FStr[selEndPos2.Y];
-                        if (selEndPos2.Y < FStr.Count - 1)
+                        Point selEndPos = FStr.SelEndPos;
+                        TLineData tLineData = FStr[selEndPos.Y];
+                        if (selEndPos.Y < FStr.Count - 1)
                         {
-                            int caretX = FStr.GetCaretX(selEndPos2.X, selEndPos2.Y);
+                            int caretX = FStr.GetCaretX(selEndPos.X, selEndPos.Y);
                             // FColKeeping only grows during a run of vertical moves. Example:
                             // moving down from column 20 through a 5-char line to a 30-char line
                             // lands at column 20 again.
@@ -1828,24 +1827,24 @@ namespace NotePad
                             {
                                 FColKeeping = caretX;
                             }
-                            selEndPos2.X = FStr.FromCaretX(FColKeeping, selEndPos2.Y + 1, out _);
-                            selEndPos2.Y++;
+                            selEndPos.X = FStr.FromCaretX(FColKeeping, selEndPos.Y + 1, out _);
+                            selEndPos.Y++;
                         }
-                        else if (e.Shift && selEndPos2.X < tLineData2.Length)
+                        else if (e.Shift && selEndPos.X < tLineData.Length)
                         {
                             FColKeeping = -1;
-                            selEndPos2.X = tLineData2.Length;
+                            selEndPos.X = tLineData.Length;
                         }
-                        else if (e.Shift || FStr.SelStartPos == selEndPos2)
+                        else if (e.Shift || FStr.SelStartPos == selEndPos)
                         {
                             e.Handled = true;
                             return;
                         }
                         FStr.BeginUpdate();
-                        FStr.SelEndPos = selEndPos2;
+                        FStr.SelEndPos = selEndPos;
                         if (!e.Shift)
                         {
-                            FStr.SelStartPos = selEndPos2;
+                            FStr.SelStartPos = selEndPos;
                         }
                         FStr.RedrawCurrent();
                         FStr.EndUpdate();
@@ -1854,32 +1853,32 @@ namespace NotePad
                     }
                 case Keys.Up:
                     {
-                        Point selEndPos3 = FStr.SelEndPos;
-                        if (selEndPos3.Y > 0)
+                        Point selEndPos = FStr.SelEndPos;
+                        if (selEndPos.Y > 0)
                         {
-                            int caretX2 = FStr.GetCaretX(selEndPos3.X, selEndPos3.Y);
-                            if (FColKeeping < caretX2)
+                            int caretX = FStr.GetCaretX(selEndPos.X, selEndPos.Y);
+                            if (FColKeeping < caretX)
                             {
-                                FColKeeping = caretX2;
+                                FColKeeping = caretX;
                             }
-                            selEndPos3.X = FStr.FromCaretX(FColKeeping, selEndPos3.Y - 1, out _);
-                            selEndPos3.Y--;
+                            selEndPos.X = FStr.FromCaretX(FColKeeping, selEndPos.Y - 1, out _);
+                            selEndPos.Y--;
                         }
-                        else if (e.Shift && selEndPos3.X > 0)
+                        else if (e.Shift && selEndPos.X > 0)
                         {
                             FColKeeping = -1;
-                            selEndPos3.X = 0;
+                            selEndPos.X = 0;
                         }
-                        else if (e.Shift || FStr.SelStartPos == selEndPos3)
+                        else if (e.Shift || FStr.SelStartPos == selEndPos)
                         {
                             e.Handled = true;
                             return;
                         }
                         FStr.BeginUpdate();
-                        FStr.SelEndPos = selEndPos3;
+                        FStr.SelEndPos = selEndPos;
                         if (!e.Shift)
                         {
-                            FStr.SelStartPos = selEndPos3;
+                            FStr.SelStartPos = selEndPos;
                         }
                         FStr.RedrawCurrent();
                         FStr.EndUpdate();
@@ -1888,27 +1887,27 @@ namespace NotePad
                     }
                 case Keys.PageDown:
                     {
-                        Point selEndPos6 = FStr.SelEndPos;
-                        TLineData tLineData6 = FStr[selEndPos6.Y];
-                        if (selEndPos6.Y < FStr.Count - 1)
+                        Point selEndPos = FStr.SelEndPos;
+                        TLineData tLineData = FStr[selEndPos.Y];
+                        if (selEndPos.Y < FStr.Count - 1)
                         {
                             // A page is FVisibleLineCount - 3 rows, which is the same amount
                             // WMVScroll scrolls for a page, clamped to the last row.
-                            int num2 = Math.Min(FStr.Count - 1, selEndPos6.Y + FVisibleLineCount - 3);
-                            int caretX4 = FStr.GetCaretX(selEndPos6.X, selEndPos6.Y);
-                            if (FColKeeping < caretX4)
+                            int line = Math.Min(FStr.Count - 1, selEndPos.Y + FVisibleLineCount - 3);
+                            int caretX = FStr.GetCaretX(selEndPos.X, selEndPos.Y);
+                            if (FColKeeping < caretX)
                             {
-                                FColKeeping = caretX4;
+                                FColKeeping = caretX;
                             }
-                            selEndPos6.X = FStr.FromCaretX(FColKeeping, num2, out _);
-                            selEndPos6.Y = num2;
+                            selEndPos.X = FStr.FromCaretX(FColKeeping, line, out _);
+                            selEndPos.Y = line;
                         }
-                        else if (e.Shift && selEndPos6.X < tLineData6.Length)
+                        else if (e.Shift && selEndPos.X < tLineData.Length)
                         {
                             FColKeeping = -1;
-                            selEndPos6.X = tLineData6.Length;
+                            selEndPos.X = tLineData.Length;
                         }
-                        else if (e.Shift || FStr.SelStartPos == selEndPos6)
+                        else if (e.Shift || FStr.SelStartPos == selEndPos)
                         {
                             e.Handled = true;
                             return;
@@ -1921,10 +1920,10 @@ namespace NotePad
                         m.WParam = (IntPtr)3;
                         WndProc(ref m);
                         FStr.BeginUpdate();
-                        FStr.SelEndPos = selEndPos6;
+                        FStr.SelEndPos = selEndPos;
                         if (!e.Shift)
                         {
-                            FStr.SelStartPos = selEndPos6;
+                            FStr.SelStartPos = selEndPos;
                         }
                         FStr.RedrawCurrent();
                         FStr.EndUpdate();
@@ -1933,24 +1932,24 @@ namespace NotePad
                     }
                 case Keys.PageUp:
                     {
-                        Point selEndPos5 = FStr.SelEndPos;
-                        if (selEndPos5.Y > 0)
+                        Point selEndPos = FStr.SelEndPos;
+                        if (selEndPos.Y > 0)
                         {
-                            int num = Math.Max(0, selEndPos5.Y - FVisibleLineCount + 3);
-                            int caretX3 = FStr.GetCaretX(selEndPos5.X, selEndPos5.Y);
-                            if (FColKeeping < caretX3)
+                            int line = Math.Max(0, selEndPos.Y - FVisibleLineCount + 3);
+                            int caretX = FStr.GetCaretX(selEndPos.X, selEndPos.Y);
+                            if (FColKeeping < caretX)
                             {
-                                FColKeeping = caretX3;
+                                FColKeeping = caretX;
                             }
-                            selEndPos5.X = FStr.FromCaretX(FColKeeping, num, out _);
-                            selEndPos5.Y = num;
+                            selEndPos.X = FStr.FromCaretX(FColKeeping, line, out _);
+                            selEndPos.Y = line;
                         }
-                        else if (e.Shift && selEndPos5.X > 0)
+                        else if (e.Shift && selEndPos.X > 0)
                         {
                             FColKeeping = -1;
-                            selEndPos5.X = 0;
+                            selEndPos.X = 0;
                         }
-                        else if (e.Shift || FStr.SelStartPos == selEndPos5)
+                        else if (e.Shift || FStr.SelStartPos == selEndPos)
                         {
                             e.Handled = true;
                             return;
@@ -1960,10 +1959,10 @@ namespace NotePad
                         m.WParam = (IntPtr)2;
                         WndProc(ref m);
                         FStr.BeginUpdate();
-                        FStr.SelEndPos = selEndPos5;
+                        FStr.SelEndPos = selEndPos;
                         if (!e.Shift)
                         {
-                            FStr.SelStartPos = selEndPos5;
+                            FStr.SelStartPos = selEndPos;
                         }
                         FStr.RedrawCurrent();
                         FStr.EndUpdate();
@@ -1972,16 +1971,16 @@ namespace NotePad
                     }
                 case Keys.End:
                     {
-                        Point selEndPos7 = FStr.SelEndPos;
+                        Point selEndPos = FStr.SelEndPos;
                         if (e.Control)
                         {
-                            TLineData tLineData7 = FStr[FStr.Count - 1];
-                            if (selEndPos7.Y < FStr.Count - 1 || selEndPos7.X < tLineData7.Length)
+                            TLineData tLineData = FStr[FStr.Count - 1];
+                            if (selEndPos.Y < FStr.Count - 1 || selEndPos.X < tLineData.Length)
                             {
-                                selEndPos7.Y = FStr.Count - 1;
-                                selEndPos7.X = tLineData7.Length;
+                                selEndPos.Y = FStr.Count - 1;
+                                selEndPos.X = tLineData.Length;
                             }
-                            else if (e.Shift || FStr.SelStartPos == selEndPos7)
+                            else if (e.Shift || FStr.SelStartPos == selEndPos)
                             {
                                 e.Handled = true;
                                 return;
@@ -1989,22 +1988,22 @@ namespace NotePad
                         }
                         else
                         {
-                            TLineData tLineData7 = FStr[selEndPos7.Y];
-                            if (selEndPos7.X < tLineData7.Length)
+                            TLineData tLineData = FStr[selEndPos.Y];
+                            if (selEndPos.X < tLineData.Length)
                             {
-                                selEndPos7.X = tLineData7.Length;
+                                selEndPos.X = tLineData.Length;
                             }
-                            else if (e.Shift || FStr.SelStartPos == selEndPos7)
+                            else if (e.Shift || FStr.SelStartPos == selEndPos)
                             {
                                 e.Handled = true;
                                 return;
                             }
                         }
                         FStr.BeginUpdate();
-                        FStr.SelEndPos = selEndPos7;
+                        FStr.SelEndPos = selEndPos;
                         if (!e.Shift)
                         {
-                            FStr.SelStartPos = selEndPos7;
+                            FStr.SelStartPos = selEndPos;
                         }
                         FStr.RedrawCurrent();
                         FStr.EndUpdate();
@@ -2013,15 +2012,15 @@ namespace NotePad
                     }
                 case Keys.Home:
                     {
-                        Point selEndPos8 = FStr.SelEndPos;
+                        Point selEndPos = FStr.SelEndPos;
                         if (e.Control)
                         {
-                            if (selEndPos8.Y > 0 || selEndPos8.X > 0)
+                            if (selEndPos.Y > 0 || selEndPos.X > 0)
                             {
-                                selEndPos8.Y = 0;
-                                selEndPos8.X = 0;
+                                selEndPos.Y = 0;
+                                selEndPos.X = 0;
                             }
-                            else if (e.Shift || FStr.SelStartPos == selEndPos8)
+                            else if (e.Shift || FStr.SelStartPos == selEndPos)
                             {
                                 e.Handled = true;
                                 return;
@@ -2029,22 +2028,22 @@ namespace NotePad
                         }
                         else
                         {
-                            TLineData tLineData7 = FStr[selEndPos8.Y];
-                            if (selEndPos8.X > 0)
+                            TLineData tLineData = FStr[selEndPos.Y];
+                            if (selEndPos.X > 0)
                             {
-                                selEndPos8.X = 0;
+                                selEndPos.X = 0;
                             }
-                            else if (e.Shift || FStr.SelStartPos == selEndPos8)
+                            else if (e.Shift || FStr.SelStartPos == selEndPos)
                             {
                                 e.Handled = true;
                                 return;
                             }
                         }
                         FStr.BeginUpdate();
-                        FStr.SelEndPos = selEndPos8;
+                        FStr.SelEndPos = selEndPos;
                         if (!e.Shift)
                         {
-                            FStr.SelStartPos = selEndPos8;
+                            FStr.SelStartPos = selEndPos;
                         }
                         FStr.RedrawCurrent();
                         FStr.EndUpdate();
@@ -2117,38 +2116,38 @@ namespace NotePad
 
         private void SelectWordSub(int X, int Y, out int selStart, out int selLength, out bool canJump)
         {
-            int num = 0;
-            int num2 = Y;
-            // The start goes back over wrapped rows to the first row of the logical line, and num
+            int offset = 0;
+            int firstRow = Y;
+            // The start goes back over wrapped rows to the first row of the logical line, and offset
             // collects how far X sits from that row's start.
-            while (num2 > 0)
+            while (firstRow > 0)
             {
-                TLineData tLineData = FStr[num2 - 1];
+                TLineData tLineData = FStr[firstRow - 1];
                 if (tLineData.LineEnd != TLineEnd.leWrap)
                 {
                     break;
                 }
-                num2--;
-                num += tLineData.Length;
+                firstRow--;
+                offset += tLineData.Length;
             }
-            int num3 = Y;
-            int num4 = 0;
+            int row = Y;
+            int length = 0;
             while (true)
             {
-                TLineData tLineData = FStr[num3];
-                num4 += tLineData.Length;
+                TLineData tLineData = FStr[row];
+                length += tLineData.Length;
                 if (tLineData.LineEnd != TLineEnd.leWrap)
                 {
                     break;
                 }
-                num3++;
+                row++;
             }
-            TLineData tLineData2 = FStr[num2];
-            string lineStr = FStr.InternalSB.ToString(tLineData2.Start, num4 + num);
+            TLineData firstRowData = FStr[firstRow];
+            string lineStr = FStr.InternalSB.ToString(firstRowData.Start, length + offset);
             // The word is found in the whole logical line, so words broken across wrapped rows are
             // selected whole.
-            TLineParser tLineParser = new TLineParser(lineStr, num + X);
-            selStart = tLineData2.Start + tLineParser.Start;
+            TLineParser tLineParser = new TLineParser(lineStr, offset + X);
+            selStart = firstRowData.Start + tLineParser.Start;
             selLength = tLineParser.Length;
             canJump = tLineParser.CanJump;
         }
@@ -2427,19 +2426,19 @@ namespace NotePad
                     {
                         FGraphic.DrawImage(FBitmap, rectangle, rectangle, GraphicsUnit.Pixel);
                         FGraphic.DrawLine(FRulerPen, rectangle.X, FLineHeight - 1, rectangle.X + rectangle.Width, FLineHeight - 1);
-                        int num = base.ClientSize.Width / FFontWidth;
-                        for (int i = 0; i <= num; i++)
+                        int columns = base.ClientSize.Width / FFontWidth;
+                        for (int i = 0; i <= columns; i++)
                         {
                             rect.X = FLeftBarWidth + 6 + i * FFontWidth;
                             // Ruler marks use the absolute column: a full tick with a number every
                             // 10, a half tick every 5, and a short tick otherwise.
-                            int num2 = (i + FFirstVisibleByte) % 10;
-                            if (num2 == 0)
+                            int tick = (i + FFirstVisibleByte) % 10;
+                            if (tick == 0)
                             {
                                 FGraphic.DrawLine(FRulerPen, rect.X, 0, rect.X, FLineHeight - 1);
                                 FGraphic.DrawString((i + FFirstVisibleByte).ToString(), FOptions.Font, FRulerBrush, rect);
                             }
-                            else if (num2 == 5)
+                            else if (tick == 5)
                             {
                                 FGraphic.DrawLine(FRulerPen, rect.X, FLineHeight / 2, rect.X, FLineHeight - 1);
                             }
@@ -2459,27 +2458,27 @@ namespace NotePad
                     }
                     if (TNotePadSearch.HighlightEnabled == true)
                     {
-                        int num3 = FFirstVisibleLine;
-                        int num4 = FFirstVisibleLine;
+                        int highlightStart = FFirstVisibleLine;
+                        int highlightEnd = FFirstVisibleLine;
                         // Only the rows inside the clip rectangle are passed to the search
                         // highlighter, so small repaints do not search the whole view.
                         for (int i = 0; i < FVisibleLineCount; i++)
                         {
                             if (FLineHeight * (i + 1 + FShowRuler) < clipRectangle.Top)
                             {
-                                num3++;
+                                highlightStart++;
                             }
                             if (FLineHeight * (i + FShowRuler) > clipRectangle.Bottom)
                             {
                                 break;
                             }
-                            num4++;
+                            highlightEnd++;
                         }
-                        if (num3 < FStr.Count)
+                        if (highlightStart < FStr.Count)
                         {
-                            num3 = Math.Min(num3, FStr.Count - 1);
-                            num4 = Math.Min(num4, FStr.Count - 1);
-                            TNotePadSearch.SearchHighlights(FStr, num3, num4);
+                            highlightStart = Math.Min(highlightStart, FStr.Count - 1);
+                            highlightEnd = Math.Min(highlightEnd, FStr.Count - 1);
+                            TNotePadSearch.SearchHighlights(FStr, highlightStart, highlightEnd);
                         }
                         else
                         {
@@ -2492,31 +2491,31 @@ namespace NotePad
                     }
                     // The logical line number of the top row is found by counting the real line
                     // ends above it. Wrapped rows do not start a new number.
-                    int num5 = 1;
+                    int lineNumber = 1;
                     for (int i = 0; i < FFirstVisibleLine; i++)
                     {
                         if (FStr[i].LineEnd != TLineEnd.leWrap)
                         {
-                            num5++;
+                            lineNumber++;
                         }
                     }
                     for (int i = 1; i <= FVisibleLineCount; i++)
                     {
                         // The caret row is highlighted only when nothing is selected.
-                        bool needHighridht = FStr.SelLength == 0 && FStr.SelEndPos.Y == FFirstVisibleLine + i - 1;
-                        int num6 = FLineHeight * (i - 1 + FShowRuler);
-                        rect = new Rectangle(FLeftBarWidth + 6, num6, base.ClientSize.Width, FLineHeight);
+                        bool needHighlight = FStr.SelLength == 0 && FStr.SelEndPos.Y == FFirstVisibleLine + i - 1;
+                        int y = FLineHeight * (i - 1 + FShowRuler);
+                        rect = new Rectangle(FLeftBarWidth + 6, y, base.ClientSize.Width, FLineHeight);
                         rectangle = Rectangle.Intersect(rect, clipRectangle);
                         if (!rectangle.IsEmpty && FFirstVisibleLine + i <= FStr.Count)
                         {
                             tNotePadParser.ParseLineColor(FFirstVisibleLine + i - 1);
                             TNotePadSearch.DoHighlightLine(FStr[FFirstVisibleLine + i - 1].Start);
-                            DrawLine(i, needHighridht, tNotePadParser);
+                            DrawLine(i, needHighlight, tNotePadParser);
                         }
-                        rect = new Rectangle(0, num6, FLeftBarWidth + 3, FLineHeight);
+                        rect = new Rectangle(0, y, FLeftBarWidth + 3, FLineHeight);
                         rectangle = Rectangle.Intersect(rect, clipRectangle);
                         // When only logical lines are numbered, the bar is redrawn for every row
-                        // even outside the clip, because num5 must keep counting through all rows.
+                        // even outside the clip, because lineNumber must keep counting through all rows.
                         if (!rectangle.IsEmpty || !FOptions.LeftBarCountWrap)
                         {
                             rect.Width = FLeftBarWidth + 3;
@@ -2527,14 +2526,14 @@ namespace NotePad
                                 if (FOptions.LeftBarCountWrap == true)
                                 {
                                     string text = (FFirstVisibleLine + i).ToString();
-                                    int num7 = FStr.Count.ToString().Length;
-                                    for (int j = text.Length; j < num7; j++)
+                                    int digits = FStr.Count.ToString().Length;
+                                    for (int j = text.Length; j < digits; j++)
                                     {
                                         text = "0" + text;
                                     }
                                     rect.X = FFontWidth - FFontWidth / 3;
                                     rect.Y += FOptions.LineMargin / 2;
-                                    if (needHighridht == true)
+                                    if (needHighlight == true)
                                     {
                                         FGraphic.DrawString(text, FOptions.Font, FCaretLineBrush, rect);
                                     }
@@ -2545,15 +2544,15 @@ namespace NotePad
                                 }
                                 else if (FFirstVisibleLine + i < 2 || FStr[FFirstVisibleLine + i - 2].LineEnd != TLineEnd.leWrap)
                                 {
-                                    string text = num5.ToString();
-                                    int num7 = FStr.Count.ToString().Length;
-                                    for (int j = text.Length; j < num7; j++)
+                                    string text = lineNumber.ToString();
+                                    int digits = FStr.Count.ToString().Length;
+                                    for (int j = text.Length; j < digits; j++)
                                     {
                                         text = "0" + text;
                                     }
                                     rect.X = FFontWidth - FFontWidth / 3;
                                     rect.Y += FOptions.LineMargin / 2;
-                                    if (needHighridht == true)
+                                    if (needHighlight == true)
                                     {
                                         FGraphic.DrawString(text, FOptions.Font, FCaretLineBrush, rect);
                                     }
@@ -2564,7 +2563,7 @@ namespace NotePad
                                 }
                                 if (FStr[FFirstVisibleLine + i - 1].LineEnd != TLineEnd.leWrap)
                                 {
-                                    num5++;
+                                    lineNumber++;
                                 }
                             }
                         }
