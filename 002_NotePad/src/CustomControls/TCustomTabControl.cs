@@ -193,14 +193,14 @@ namespace CustomControls
         protected override void OnQueryContinueDrag(QueryContinueDragEventArgs qcdevent)
         {
             base.OnQueryContinueDrag(qcdevent);
-            if (FDragCancel && ((int) (qcdevent.KeyState & 2)) == 0)
+            if (FDragCancel && (qcdevent.KeyState & 2) == 0)
             {
                 qcdevent.Action = DragAction.Cancel;
                 FDragCancel = false;
             }
             else
             {
-                if (((int) (qcdevent.KeyState & 2)) == 2)
+                if ((qcdevent.KeyState & 2) == 2)
                 {
                     FDragCancel = true;
                 }

@@ -2626,7 +2626,7 @@ namespace NotePad.Classes.Strings
             {
                 for (Counter = 0; Counter < tempStrings.Count; Counter++)
                 {
-                    string tempStr = (string)(tempStrings[Counter]);
+                    string tempStr = tempStrings[Counter];
                     if (tempStr.Length > 0)
                     {
                         if (tempStr[0] == '\t')
@@ -2641,7 +2641,7 @@ namespace NotePad.Classes.Strings
             {
                 for (Counter = 0; Counter < tempStrings.Count; Counter++)
                 {
-                    string tempStr = (string)(tempStrings[Counter]);
+                    string tempStr = tempStrings[Counter];
                     if (tempStr.Length > 0)
                     {
                         // Lines that are only a break are not indented.
@@ -2660,7 +2660,7 @@ namespace NotePad.Classes.Strings
 
                 for (Counter = 0; Counter < tempStrings.Count; Counter++)
                 {
-                    tempRtn.Append((string)(tempStrings[Counter]));
+                    tempRtn.Append(tempStrings[Counter]);
                 }
 
                 // After replacing the text, the caret is placed at the start of the rewritten
