@@ -61,7 +61,7 @@ namespace EncodingOperation
         //ファイル名の最大文字数
         private const uint MAX_PATH = 260;
 
-        private const string commdlg32 = "comdlg32.dll";
+        private const string comdlg32 = "comdlg32.dll";
         private delegate uint TFNCommDlgHook(uint Wnd, uint Message, int wParam, int lParam);
         private const string user32 = "user32.dll";
 
@@ -71,10 +71,10 @@ namespace EncodingOperation
         [DllImportAttribute(user32, EntryPoint="SendMessage", ExactSpelling=false, CharSet=System.Runtime.InteropServices.CharSet.Auto, SetLastError=true)]
         private static extern System.Int32 SendMessage(uint hWnd, uint Msg, int wParam, int lParam);
 
-        [DllImportAttribute(commdlg32, CharSet = CharSet.Auto,SetLastError=true)]
+        [DllImportAttribute(comdlg32, CharSet = CharSet.Auto,SetLastError=true)]
         private static extern int GetOpenFileName(ref OPENFILENAME OpenFile);
 
-        [DllImportAttribute(commdlg32, CharSet = CharSet.Auto,SetLastError=true)]
+        [DllImportAttribute(comdlg32, CharSet = CharSet.Auto,SetLastError=true)]
         private static extern int GetSaveFileName(ref OPENFILENAME OpenFile);
 
         [DllImportAttribute(user32, EntryPoint="SendMessage", CharSet=System.Runtime.InteropServices.CharSet.Auto,SetLastError=true)]

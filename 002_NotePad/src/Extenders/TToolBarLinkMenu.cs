@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 namespace Extenders
 {
-	#region EXTENDER_STEP_2
 	/// <summary>
 	/// ToolBarボタンにメニューアイテムへのリンクする機能を追加する拡張プロパティです。
 	/// <remarks>
@@ -13,7 +12,6 @@ namespace Extenders
 	/// ToolBarButton の Click によって MenuItem の Click を生じさせます。
 	/// </remarks>
 	/// </summary>
-	#endregion
 	[ProvideProperty("LinkMenuItem", typeof(Component))]
 	public class TToolBarLinkMenu : Component, IExtenderProvider
 	{
@@ -27,22 +25,17 @@ namespace Extenders
 		/// </summary>
 		private ArrayList FToolBarList = new ArrayList();
 
-		#region PROPERTY_EXTENDER_01
 		public TToolBarLinkMenu()
 		{
 		}
-		#endregion
 
-		#region PROPERTY_EXTENDER_02
 		// このコンポーネントを拡張可能にする型を指定。
 		// あらかじめ決められた ToolBarButton の指定を行う。 
 		public bool CanExtend(object extendee)
 		{
 			return (extendee is System.Windows.Forms.ToolBarButton);
 		}
-		#endregion
 
-		#region PROPERTY_EXTENDER_03
 		/// <summary>
 		/// MenuItem の参照を取得します。
 		/// </summary>
@@ -54,9 +47,7 @@ namespace Extenders
 			}
 			return null;
 		}
-		#endregion
 
-		#region PROPERTY_EXTENDER_04
 		// ToolBarButtonのClickイベントでメニューアイテムのClickイベントを起動する。
 		protected void OnToolButtonClick (object AComponent,ToolBarButtonClickEventArgs e)
 		{
@@ -68,9 +59,7 @@ namespace Extenders
 				}
 			}
 		}
-		#endregion
 
-		#region PROPERTY_EXTENDER_05
 		/// <summary>
 		/// MenuItem への参照を設定します。
 		/// </summary>
@@ -99,6 +88,5 @@ namespace Extenders
 				FList[AComponent] = AMenu;
 			}
 		}
-		#endregion
 	}
 }
