@@ -105,10 +105,10 @@ namespace AdMenuGy
         int IShellExtInit.Initialize (IntPtr pidlFolder, IntPtr lpdobj, int hKeyProgID)
         {
             try {
-                if (lpdobj != (IntPtr)0) {
+                if (lpdobj != IntPtr.Zero) {
                     IDataObject ido = (IDataObject)Marshal.GetObjectForIUnknown(lpdobj);
                     FORMATETC fe = new FORMATETC();
-                    fe.cfFormat = (uint)CF_HDROP;
+                    fe.cfFormat = CF_HDROP;
                     fe.ptd = IntPtr.Zero;
                     fe.dwAspect = (uint)DVASPECT.DVASPECT_CONTENT;
                     fe.lindex = -1;
@@ -178,14 +178,14 @@ namespace AdMenuGy
         {
             try
             {
-                Assembly mi = Assembly.GetExecutingAssembly();
+                Assembly assembly = Assembly.GetExecutingAssembly();
                 RegistrationServices rs = new RegistrationServices();
                 if (unregister) {
-                    return rs.UnregisterAssembly(mi);
+                    return rs.UnregisterAssembly(assembly);
                 } else {
                     // SetCodeBase records the assembly location, which GetTextEditorPath later
                     // uses to find the editor next to this DLL.
-                    return rs.RegisterAssembly(mi, AssemblyRegistrationFlags.SetCodeBase);
+                    return rs.RegisterAssembly(assembly, AssemblyRegistrationFlags.SetCodeBase);
                 }
             }
             catch {
