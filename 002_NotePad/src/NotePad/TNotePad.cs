@@ -560,8 +560,8 @@ namespace NotePad
                 // row below it, so everything repaints.
                 if (!countChanged)
                 {
-                    // rowCount counts the changed last row plus the wrapped rows that follow it, up to
-                    // the first row that ends a real line.
+                    // rowCount counts the changed last row plus the wrapped rows that follow it,
+                    // up to the first row that ends a real line.
                     int rowCount = 0;
                     while (true)
                     {
@@ -1171,7 +1171,7 @@ namespace NotePad
                 }
                 string selectedText = SelectedText;
                 // The reconvert buffer carries the text as UTF-16 with a terminating null, so the
-                // chars is one char longer than the selection.
+                // array of chars is one longer than the selection.
                 char[] chars = new char[selectedText.Length + 1];
                 for (int i = 0; i < selectedText.Length; i++)
                 {
